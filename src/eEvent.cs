@@ -1,0 +1,35 @@
+/// <summary>
+/// Analytics events; StartDay is sent at every launch with MaxPower-True or MaxPower-False.
+/// </summary>
+public enum eEvent {
+    IAPGui,
+    UpgradeGUI,
+    LaunchGame,
+    BuyIAP,
+    MoreGames,
+    ResultScreen,
+    Distance,
+    MaxUpgrade,
+    Tapjoy_Open,
+    Tapjoy_Use,
+    Collection_Screen,
+    Options_Visit,
+    Options_GC,
+    Options_Language,
+    Restart_Day,
+    Challange_Friend,
+    Mission_Skip,
+    MaxPower,
+    Day20Over,
+    Day100Over,
+    Broke2000m,
+    Broke3000m,
+    Achievement_Unlock,
+    FirstIAP,
+    BuyUpgrade,
+    ExitIAP,
+    BuyIceworld,
+    StartDay,
+    FirstSession,
+    LevelUp
+}
