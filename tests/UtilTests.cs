@@ -1,0 +1,9 @@
+using Xunit;
+
+public class UtilTests
+{
+	[Fact]
+	public void Placeholder()
+	{
+	}
+}
