@@ -95,7 +95,7 @@ namespace UnityEngine
 
 	public sealed class ControllerColliderHit
 	{
-		public GameObject gameObject { get; internal set; }
+		public GameObject gameObject { get; }
 	}
 
 	public enum ForceMode { Force = 0, Impulse = 1 }
@@ -103,15 +103,13 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 angularVelocity { get; set; }
-		internal Vector3 velocity;
 
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) =>
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
+		{
+		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
-			Vector3 away = transform.position - explosionPosition;
-			velocity += (away.normalized + Vector3.up * upwardsModifier) * explosionForce * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
 		}
 	}
 
@@ -150,7 +148,7 @@ namespace UnityEngine
 
 	public sealed class ParticleSystem : Component
 	{
-		internal bool isPlaying;
+		public bool isPlaying { get; private set; }
 		public float emissionRate { get; set; }
 		public float startSpeed { get; set; }
 		public void Play() => Play(true);

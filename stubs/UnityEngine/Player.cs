@@ -523,6 +523,7 @@ namespace UnityEngine
 			if (type.IsDefined(typeof(SerializableAttribute), false) && !(value is Object) && type.Assembly != typeof(object).Assembly && type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				var copy = Activator.CreateInstance(type);
+				map[value] = copy;
 				CopyFields(value, copy, type, map);
 				return copy;
 			}
