@@ -1,0 +1,58 @@
+// Stands in for EZ GUI's pointer input: the host presses, holds and releases controls by their GameObject's name.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class EZGUIInput
+{
+	static readonly List<UIControlBase> held = new List<UIControlBase>();
+
+	public static bool Press(string name)
+	{
+		if (!Hold(name)) return false;
+		Release(name);
+		return true;
+	}
+
+	public static bool Hold(string name)
+	{
+		UIControlBase c = Find(name);
+		if (c == null || !Send(c, POINTER_INFO.INPUT_EVENT.PRESS)) return false;
+		held.Add(c);
+		return true;
+	}
+
+	public static bool Release(string name)
+	{
+		held.RemoveAll(h => h == null);
+		UIControlBase c = held.LastOrDefault(h => h.gameObject.name == name) ?? Find(name);
+		if (c == null) return false;
+		held.Remove(c);
+		return Send(c, POINTER_INFO.INPUT_EVENT.TAP);
+	}
+
+	public static IEnumerable<SpriteText> VisibleLabels()
+	{
+		return Engine.SceneObjects<SpriteText>().Where(l => l.gameObject.activeInHierarchy);
+	}
+
+	public static IEnumerable<UIButton> VisibleButtons()
+	{
+		return Engine.SceneObjects<UIButton>().Where(b => b.gameObject.activeInHierarchy);
+	}
+
+	static UIControlBase Find(string name)
+	{
+		return Engine.SceneObjects<UIControlBase>()
+			.Where(c => c.gameObject.name == name && c.gameObject.activeInHierarchy)
+			.OrderByDescending(c => c.order).FirstOrDefault();
+	}
+
+	static bool Send(UIControlBase c, POINTER_INFO.INPUT_EVENT evt)
+	{
+		if (!c.AcceptsInput) return false;
+		POINTER_INFO ptr = new POINTER_INFO { evt = evt, targetObj = c };
+		c.OnInput(ref ptr);
+		return true;
+	}
+}
