@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			Player.DestroyAll();
+			Player.DestroyAll(true);
 			Player.ResetState();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			quitRequested = false;

@@ -60,11 +60,11 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		internal static void DestroyAll()
+		internal static void DestroyAll(bool assets)
 		{
 			foreach (var g in objects.ToArray())
 			{
-				if (g.transform.parent == null)
+				if (g.transform.parent == null && (assets || !g.IsAsset))
 				{
 					Destroy(g, true);
 				}
@@ -109,13 +109,7 @@ namespace UnityEngine
 			{
 				int level = Application.pendingLevel;
 				Application.pendingLevel = -1;
-				foreach (var g in objects.ToArray())
-				{
-					if (!g.IsAsset && g.transform.parent == null)
-					{
-						Destroy(g, true);
-					}
-				}
+				DestroyAll(false);
 				Application.loadedLevel = level;
 				Time.levelLoadTime = Time.frameTime;
 				Engine.RaiseLoadLevel(level);
