@@ -337,13 +337,16 @@ public class OptionsGUI : GUIPopUp
     }
 
     /// <summary>
-    /// Closes without the close animation, then starts the launcher beep and flags the main menu as
-    /// cleared.
+    /// Closes without the close animation, then starts the launcher beep (or a new round when Pause
+    /// -> Main menu ended the last one) and flags the main menu as cleared.
     /// </summary>
     private void OnBack()
     {
         GUIPopUpLayer.Instance.CloseActivePopUpInstant();
-        Gamelogic.GameMode.laucherBeepSound = SoundManager.Instance.Play(SoundManager.SoundClips.launcher_beeps, 0);
+        if (Gamelogic.GameMode == null)
+            Gamelogic.Instance.StartCoroutine(Gamelogic.Instance.StartNewGameMode());
+        else
+            Gamelogic.GameMode.laucherBeepSound = SoundManager.Instance.Play(SoundManager.SoundClips.launcher_beeps, 0);
         HUD.isClearedMainMenu = true;
     }
 
