@@ -1,0 +1,193 @@
+// The start: does Unity's part for the game. Builds the scene (Scene.cs), runs frames and executes typed
+// commands, one a line: press/hold/release NAME, key NAME, wait SECONDS, screen, quit.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public class GameHost
+{
+	public const int FramesAfterCommand = 5;
+
+	readonly string prefsFolder;
+	readonly bool online;
+	readonly int seed;
+	bool reload;
+
+	/// <summary>True after the quit command or Application.Quit.</summary>
+	public bool Ended { get; private set; }
+
+	public static string DefaultPrefsFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".frog-game");
+
+	/// <summary>Starts a fresh game: the scene is built and its first frames run.</summary>
+	public GameHost(string prefsFolder = null, bool online = true, int seed = 1)
+	{
+		this.prefsFolder = prefsFolder ?? DefaultPrefsFolder;
+		this.online = online;
+		this.seed = seed;
+		Load();
+	}
+
+	public bool Online
+	{
+		get => Engine.Reachability != NetworkReachability.NotReachable;
+		set => Engine.Reachability = value ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+	}
+
+	void Load()
+	{
+		Engine.Reset();
+		Engine.SetScreen(1024, 768);
+		Engine.SetPlayerPrefsFolder(prefsFolder);
+		Online = online;
+		Engine.Seed(seed);
+		Engine.Quit += () => Ended = true;
+		Engine.LoadLevel += level => reload = true;
+		Scene.Build();
+		RunFrames(FramesAfterCommand);
+	}
+
+	public void RunFrames(int frames)
+	{
+		for (int i = 0; i < frames && !Ended; i++)
+		{
+			Engine.RunFrame();
+			if (reload)
+			{
+				reload = false;
+				Load();
+			}
+		}
+	}
+
+	/// <summary>Runs frames for that many seconds of frame time (frames at the game's frame rate).</summary>
+	public void Wait(float seconds)
+	{
+		int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+		RunFrames((int)Math.Ceiling(seconds * rate));
+	}
+
+	/// <summary>Executes one command and runs a few frames so that the game reacts; returns its output.</summary>
+	public string Run(string commandLine)
+	{
+		string[] words = (commandLine ?? "").Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return "";
+		}
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		string result = "";
+		switch (words[0].ToLowerInvariant())
+		{
+			case "press":
+				result = EZGUIInput.Press(arg) ? "" : "cannot press " + arg;
+				break;
+			case "hold":
+				result = EZGUIInput.Hold(arg) || SetKey(arg, true) ? "" : "cannot hold " + arg;
+				break;
+			case "release":
+				result = EZGUIInput.Release(arg) || SetKey(arg, false) ? "" : "cannot release " + arg;
+				break;
+			case "key":
+				if (!SetKey(arg, true))
+				{
+					return "unknown key " + arg;
+				}
+				RunFrames(1);
+				SetKey(arg, false);
+				break;
+			case "wait":
+				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
+				{
+					return "wait needs seconds";
+				}
+				Wait(seconds);
+				break;
+			case "screen":
+				return Screen();
+			case "quit":
+				Ended = true;
+				return "";
+			default:
+				return "unknown command " + words[0] + " (press, hold, release, key, wait, screen, quit)";
+		}
+		RunFrames(FramesAfterCommand);
+		return result;
+	}
+
+	static bool SetKey(string name, bool down)
+	{
+		if (!Enum.TryParse(name, true, out KeyCode key) || key == KeyCode.None)
+		{
+			return false;
+		}
+		Engine.SetKey(key, down);
+		return true;
+	}
+
+	/// <summary>The open popups (top last), then every visible label and button with its text.</summary>
+	public string Screen()
+	{
+		var text = new StringBuilder("popups:");
+		foreach (var popup in OpenPopups())
+		{
+			text.Append(' ').Append(popup.GetType().Name);
+		}
+		text.AppendLine();
+		foreach (var label in EZGUIInput.VisibleLabels())
+		{
+			if (label.text.Length > 0 && !(label.transform.parent != null && label.transform.parent.GetComponent<UIControlBase>() is UIControlBase c && c.spriteText == label))
+			{
+				text.AppendLine("label " + label.name + ": " + Flat(label.PlainText));
+			}
+		}
+		foreach (var button in EZGUIInput.VisibleButtons())
+		{
+			text.AppendLine("button " + button.name + (button.spriteText.text.Length > 0 ? ": " + Flat(button.spriteText.PlainText) : ""));
+		}
+		return text.ToString().TrimEnd();
+	}
+
+	public static IEnumerable<GUIPopUp> OpenPopups()
+	{
+		var layer = GUIPopUpLayer.Instance;
+		var open = layer == null ? null : (List<GUIPopUp>)typeof(GUIPopUpLayer).GetField("activePopups", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layer);
+		return open == null ? Enumerable.Empty<GUIPopUp>() : open.Where(p => p != null).ToList();
+	}
+
+	static string Flat(string s) => s.Replace("\r", "").Replace("\n", " / ");
+
+	/// <summary>Options: --prefs FOLDER (PlayerPrefs), --offline, --seed N. Reads commands from standard input.</summary>
+	public static int Main(string[] args)
+	{
+		string prefs = null;
+		bool online = true;
+		int seed = 1;
+		for (int i = 0; i < args.Length; i++)
+		{
+			switch (args[i])
+			{
+				case "--prefs": prefs = args[++i]; break;
+				case "--offline": online = false; break;
+				case "--seed": seed = int.Parse(args[++i]); break;
+				default:
+					Console.Error.WriteLine("usage: Host [--prefs FOLDER] [--offline] [--seed N] < commands");
+					return 2;
+			}
+		}
+		var host = new GameHost(prefs, online, seed);
+		string line;
+		while (!host.Ended && (line = Console.ReadLine()) != null)
+		{
+			string output = host.Run(line);
+			if (output.Length > 0)
+			{
+				Console.WriteLine(output);
+			}
+		}
+		return 0;
+	}
+}
