@@ -36,7 +36,7 @@ public class EndGameGUI : GUIPopUp
 	public UIButton btn_moregames;
 	
 	public UIScrollList scr_friends;
-	public EndGameGUIFriend p_EndGameGUIFriend;
+	public EndGameGUIFriend endGameGUIFriendPrefab;
 	
 	public NotificationButton more_games_notification_prefab;
 	NotificationButton more_games_notification;
@@ -115,7 +115,7 @@ public class EndGameGUI : GUIPopUp
 		
 		foreach (Friend friend in scores)
 		{
-			EndGameGUIFriend row = Instantiate(p_EndGameGUIFriend) as EndGameGUIFriend;
+			EndGameGUIFriend row = Instantiate(endGameGUIFriendPrefab) as EndGameGUIFriend;
 			row.Init(friend.name, (int)friend.score);
 			scr_friends.AddItem(row.GetComponent<UIListItemContainer>());
 		}
