@@ -143,6 +143,14 @@ public class EndGameGUI : GUIPopUp
 		PluginManager.Instance.RequestMoreGamesBadge();
 	}
 	
+	/// <summary>
+	/// The badge goes with this screen; the HUD sets its own callback again on its next Init.
+	/// </summary>
+	void OnDestroy ()
+	{
+		PluginManager.OnMoreGamesBadge = null;
+	}
+	
 	void OnBtn_Continue_Input (ref POINTER_INFO ptr)
 	{
 		switch (ptr.evt)
