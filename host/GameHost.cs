@@ -16,6 +16,7 @@ public class GameHost
 	readonly bool online;
 	readonly int seed;
 	bool reload;
+	HashSet<Collider> touching = new HashSet<Collider>();
 
 	/// <summary>True after the quit command or Application.Quit.</summary>
 	public bool Ended { get; private set; }
@@ -46,6 +47,7 @@ public class GameHost
 		Engine.Seed(seed);
 		Engine.Quit += () => Ended = true;
 		Engine.LoadLevel += level => reload = true;
+		touching.Clear();
 		Scene.Build();
 		RunFrames(FramesAfterCommand);
 	}
@@ -55,11 +57,55 @@ public class GameHost
 		for (int i = 0; i < frames && !Ended; i++)
 		{
 			Engine.RunFrame();
+			Contacts();
 			if (reload)
 			{
 				reload = false;
 				Load();
 			}
+		}
+	}
+
+	/// <summary>Unity's trigger contacts for the frog, which the engine stand-in moves without physics: the water
+	/// (or lava) fills the world below its surface, an ice wall is a band as wide as its hit radius, any other
+	/// collider a circle. Entering sends OnTriggerEnter, staying OnTriggerStay.</summary>
+	void Contacts()
+	{
+		var frog = Gamelogic.Instance == null ? null : Gamelogic.Instance.Froggy;
+		if (frog == null || !frog.enabled || !frog.gameObject.activeInHierarchy)
+		{
+			touching.Clear();
+			return;
+		}
+		var now = new HashSet<Collider>(Engine.SceneObjects<Collider>().Where(c => c.enabled && !(c is CharacterController) && c.gameObject.activeInHierarchy && Touches(c, frog.transform.position)));
+		foreach (var c in now)
+		{
+			try
+			{
+				typeof(Frog).GetMethod(touching.Contains(c) ? "OnTriggerStay" : "OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frog, new object[] { c });
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(e.InnerException);
+			}
+		}
+		touching = now;
+	}
+
+	static bool Touches(Collider c, Vector3 frog)
+	{
+		var o = c.GetComponent<IngameObject>();
+		var at = c.transform.position;
+		switch (o == null ? IngameObject.Type.MAX : o.type)
+		{
+			case IngameObject.Type.water:
+			case IngameObject.Type.lava:
+				return frog.y <= at.y + Water.Height;
+			case IngameObject.Type.icewall:
+				return Math.Abs(frog.x - at.x) <= o.colliderRadius;
+			default:
+				float r = 150;
+				return (frog - at).sqrMagnitude <= r * r;
 		}
 	}
 

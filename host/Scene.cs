@@ -27,6 +27,16 @@ public static class Scene
 		typeof(IAP_ScreenLoading), typeof(AboutGUI),
 	};
 
+	// components that a part of that kind carries beside its script
+	static readonly Dictionary<Type, Type[]> Carries = new Dictionary<Type, Type[]>
+	{
+		{ typeof(AboutTextGUI), new[] { typeof(PackedSprite), typeof(UIListItemContainer) } },
+		{ typeof(EndGameGUIFriend), new[] { typeof(PackedSprite), typeof(UIListItemContainer) } },
+		{ typeof(HyperLinkGUI), new[] { typeof(UIListItemContainer) } },
+		{ typeof(UpgradeGUIEmb), new[] { typeof(UIListItemContainer) } },
+		{ typeof(UpgradeIcon), new[] { typeof(UIButton) } },
+	};
+
 	static List<Component> made;
 	static int filled;
 	static List<GameObject> roots;
@@ -113,6 +123,13 @@ public static class Scene
 	{
 		var c = t == typeof(Transform) ? g.transform : g.AddComponent(t);
 		made.Add(c);
+		if (Carries.TryGetValue(t, out var more))
+		{
+			foreach (var m in more)
+			{
+				Add(g, m);
+			}
+		}
 		return c;
 	}
 
@@ -291,7 +308,7 @@ public static class Scene
 	}
 
 	/// <summary>What the generic step cannot know: HUD parts inside their containers, the collection slots,
-	/// the upgrade icons and level tags, list rows, popup show/hide animations.</summary>
+	/// the upgrade icons and level tags, list rows.</summary>
 	static void Details(HUD hud, GUIPopUpLayer popups)
 	{
 		Move(hud, hud.launchscene_container, "btn_options btn_moregames btn_shop btn_theme_sea btn_theme_iceland btn_theme_iceland_inactive btn_collection go_buyTheme_comp go_facebook go_watchVideo");
@@ -306,21 +323,17 @@ public static class Scene
 		}
 		var icons = Enumerable.Range(1, (int)Upgrade.Type.SurfJump - 1).Select(i =>
 		{
-			var icon = (UpgradeIcon)Prefab("icon_" + (Upgrade.Type)i, typeof(UpgradeIcon), typeof(UIButton));
+			var icon = (UpgradeIcon)Prefab("icon_" + (Upgrade.Type)i, typeof(UpgradeIcon));
 			icon.type = (Upgrade.Type)i;
 			return icon;
 		}).ToList();
 		foreach (var popup in popups.popupLayerElements)
 		{
-			var anim = Add<Animation>(popup);
-			anim.AddClip("WindowScaleShow", 0.25f);
-			anim.AddClip("WindowScaleHide", 0.25f);
 			switch (popup)
 			{
 				case UpgradeGUI upgrades:
 					var item = upgrades.upgradeEmbPrefab.i_card;
 					item.iconPrefabs = icons;
-					Add<UIListItemContainer>(upgrades.upgradeEmbPrefab);
 					var info = upgrades.upgradeInfoPrefab;
 					info.iconPrefabs = icons;
 					info.upgradeTags = Enumerable.Range(0, 5).Select(i =>
@@ -331,15 +344,9 @@ public static class Scene
 					}).ToList();
 					break;
 				case CollectionGUI collection:
-					collection.collectibles = Enumerable.Range(0, CollectionSize).Select(i =>
-					{
-						return (CollectibleGUI)Part(collection.transform, "collectible" + i, typeof(CollectibleGUI));
-					}).ToArray();
+					collection.collectibles = Enumerable.Range(0, CollectionSize).Select(i => (CollectibleGUI)Part(collection.transform, "collectible" + i, typeof(CollectibleGUI))).ToArray();
 					break;
 				case AboutGUI about:
-					Add<PackedSprite>(about.p_AboutTextGUI);
-					Add<UIListItemContainer>(about.p_AboutTextGUI);
-					Add<UIListItemContainer>(about.p_HyperLinkGUI);
 					Add(about.p_Empty, typeof(UIListItemContainer));
 					break;
 			}
