@@ -23,13 +23,15 @@ public class GameHost
 
 	public static string DefaultPrefsFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".frog-game");
 
-	/// <summary>Starts a fresh game: the scene is built and its first frames run.</summary>
-	public GameHost(string prefsFolder = null, bool online = true, int seed = 1)
+	/// <summary>Starts a fresh game: builds the scene and runs startSeconds of frames (the loading popup and the
+	/// day counter come and go in the first two seconds).</summary>
+	public GameHost(string prefsFolder = null, bool online = true, int seed = 1, float startSeconds = 2)
 	{
 		this.prefsFolder = prefsFolder ?? DefaultPrefsFolder;
 		this.online = online;
 		this.seed = seed;
 		Load();
+		Wait(startSeconds);
 	}
 
 	public bool Online
@@ -49,7 +51,6 @@ public class GameHost
 		Engine.LoadLevel += level => reload = true;
 		touching.Clear();
 		Scene.Build();
-		RunFrames(FramesAfterCommand);
 	}
 
 	public void RunFrames(int frames)

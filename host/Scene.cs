@@ -16,7 +16,7 @@ public static class Scene
 
 	static readonly Assembly Game = typeof(Gamelogic).Assembly;
 	// fields the code instantiates without "prefab" in their name
-	static readonly HashSet<string> PrefabFields = new HashSet<string> { "i_card", "i_card_Facebook", "i_card_WatchVideo", "i_card_Cash", "p_AboutTextGUI", "p_HyperLinkGUI", "p_Empty", "particle" };
+	static readonly HashSet<string> PrefabFields = new HashSet<string> { "i_card", "p_AboutTextGUI", "p_HyperLinkGUI", "p_Empty", "particle" };
 	// fields the scripts set at run time, empty in the scene files
 	static readonly HashSet<string> RuntimeFields = new HashSet<string> { "GameMode.hud", "GameMode.laucherBeepSound", "Frog.jetpackSoundStart", "IngameTheme.WaterSplashNotification", "MysteryBoxGUI.ps_title_tap" };
 	static readonly Type[] Popups =
