@@ -409,7 +409,7 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 			copy.transform.localPosition = source.transform.position;
 			copy.transform.localRotation = source.transform.rotation;
-			foreach (var pair in map)
+			foreach (var pair in new List<KeyValuePair<object, object>>(map))
 			{
 				if (pair.Key is Component from && !(from is Transform))
 				{
