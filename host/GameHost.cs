@@ -18,7 +18,7 @@ public class GameHost
 	bool reload;
 	HashSet<Collider> touching = new HashSet<Collider>();
 
-	/// <summary>True after the quit command or Application.Quit.</summary>
+	/// <summary>True once the game called Application.Quit (the quit command does so too).</summary>
 	public bool Ended { get; private set; }
 
 	public static string DefaultPrefsFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".frog-game");
@@ -105,8 +105,7 @@ public class GameHost
 			case IngameObject.Type.icewall:
 				return Math.Abs(frog.x - at.x) <= o.colliderRadius;
 			default:
-				float r = 150;
-				return (frog - at).sqrMagnitude <= r * r;
+				return (frog - at).sqrMagnitude <= 150 * 150;
 		}
 	}
 
@@ -156,7 +155,7 @@ public class GameHost
 			case "screen":
 				return Screen();
 			case "quit":
-				Ended = true;
+				Application.Quit();
 				return "";
 			default:
 				return "unknown command " + words[0] + " (press, hold, release, key, wait, screen, quit)";
@@ -175,7 +174,8 @@ public class GameHost
 		return true;
 	}
 
-	/// <summary>The open popups (top last), then every visible label and button with its text.</summary>
+	/// <summary>The open popups (top last), every visible label with its text (a button's label is named after
+	/// the button), and the visible buttons.</summary>
 	public string Screen()
 	{
 		var text = new StringBuilder("popups:");
@@ -186,14 +186,14 @@ public class GameHost
 		text.AppendLine();
 		foreach (var label in EZGUIInput.VisibleLabels())
 		{
-			if (label.text.Length > 0 && !(label.transform.parent != null && label.transform.parent.GetComponent<UIControlBase>() is UIControlBase c && c.spriteText == label))
+			if (label.text.Length > 0)
 			{
 				text.AppendLine("label " + label.name + ": " + Flat(label.PlainText));
 			}
 		}
 		foreach (var button in EZGUIInput.VisibleButtons())
 		{
-			text.AppendLine("button " + button.name + (button.spriteText.text.Length > 0 ? ": " + Flat(button.spriteText.PlainText) : ""));
+			text.AppendLine("button " + button.name);
 		}
 		return text.ToString().TrimEnd();
 	}
@@ -234,6 +234,10 @@ public class GameHost
 			{
 				Console.WriteLine(output);
 			}
+		}
+		if (!host.Ended)
+		{
+			Application.Quit();
 		}
 		return 0;
 	}

@@ -172,7 +172,7 @@ public static class Scene
 			{
 				var ft = f.FieldType;
 				object v = f.GetValue(c);
-				if (f.IsNotSerialized || f.IsInitOnly || RuntimeFields.Contains(t.Name + "." + f.Name) || (v is UnityEngine.Object o ? o != null : v != null))
+				if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || RuntimeFields.Contains(t.Name + "." + f.Name) || (v is UnityEngine.Object o ? o != null : v != null))
 				{
 					continue;
 				}
