@@ -254,8 +254,9 @@ public static class Scene
 			return sample;
 		}).ToList();
 		pool.BestDistanceComp = Pooled(air, "BestDistanceComp", Kind.best_distance_marker, 0);
-		pool.IceWall = Pooled(air, "IceWall", Kind.icewall, 100, typeof(Collider));
-		pool.IceWallBreak = Pooled(air, "IceWallBreak", Kind.icewall, 0);
+		// the ice wall stands still in the world, the layer in the air follows the camera
+		pool.IceWall = Pooled(pool.transform, "IceWall", Kind.icewall, 100, typeof(Collider));
+		pool.IceWallBreak = Pooled(pool.transform, "IceWallBreak", Kind.icewall, 0);
 		pool.launchMachine = Launcher(pool, "launchMachine", LauchMachine.eType.standard);
 		pool.launchMachineIce = Launcher(pool, "launchMachineIce", LauchMachine.eType.ice);
 	}
