@@ -1,0 +1,37 @@
+// Starts the game as the host does, in a temporary PlayerPrefs folder that is deleted at the end.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public sealed class Play : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "frog-test-" + Guid.NewGuid().ToString("N"));
+	readonly bool online;
+	readonly int seed;
+
+	public GameHost Host { get; private set; }
+
+	public Play(bool online = true, int seed = 1)
+	{
+		this.online = online;
+		this.seed = seed;
+		Host = new GameHost(Folder, online, seed);
+	}
+
+	/// <summary>Starts the program again on the same saved progress.</summary>
+	public GameHost Restart() => Host = new GameHost(Folder, online, seed);
+
+	/// <summary>Runs the commands in turn; returns the output of the last.</summary>
+	public string Run(params string[] commands) => commands.Aggregate("", (_, c) => Host.Run(c));
+
+	public string Screen() => Host.Screen();
+
+	public static string[] Popups() => GameHost.OpenPopups().Select(p => p.GetType().Name).ToArray();
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(Folder, true);
+	}
+}
