@@ -13,22 +13,22 @@ public class EndGameGUI : GUIPopUp
 {
 	public SpriteText lbl_title;
 	
-	public SpriteText lbl_distance;
+	public SpriteText lbl_frog_distance;
 	public SpriteText lbl_distance_cash;
-	public SpriteText lbl_distance_best;
-	public SpriteText lbl_height;
+	public SpriteText lbl_last_frog_distance;
+	public SpriteText lbl_frog_height;
 	public SpriteText lbl_height_cash;
-	public SpriteText lbl_height_best;
-	public SpriteText lbl_speed;
+	public SpriteText lbl_last_frog_height;
+	public SpriteText lbl_frog_speed;
 	public SpriteText lbl_speed_cash;
-	public SpriteText lbl_speed_best;
+	public SpriteText lbl_last_frog_speed;
 	public SpriteText lbl_stars;
 	public SpriteText lbl_stars_cash;
-	public SpriteText lbl_stars_best;
+	public SpriteText lbl_last_stars;
 	public SpriteText lbl_level;
 	public SpriteText lbl_level_cash;
 	public SpriteText lbl_total;
-	public SpriteText lbl_total_cash;
+	public SpriteText lbl_cash;
 	public SpriteText lbl_challenge;
 	
 	public UIButton btn_continue;
@@ -68,28 +68,28 @@ public class EndGameGUI : GUIPopUp
 		// JumpAttempts already counts the throw of this round, so it is the day just played.
 		lbl_title.SetText(string.Format(Localization.Localize("HUD_day"), Gamelogic.Me.saveData.JumpAttempts));
 		
-		lbl_distance.SetText(string.Format(Localization.Localize("ENDGAME_distance"), (int)result.frog_distance));
+		lbl_frog_distance.SetText(string.Format(Localization.Localize("ENDGAME_distance"), (int)result.frog_distance));
 		lbl_distance_cash.SetText("+" + result.distance_cash);
-		lbl_distance_best.SetText(string.Format(Localization.Localize("HUD_best_distance"), (int)result.last_frog_distance));
+		lbl_last_frog_distance.SetText(string.Format(Localization.Localize("HUD_best_distance"), (int)result.last_frog_distance));
 		
-		lbl_height.SetText(string.Format(Localization.Localize("ENDGAME_height"), result.frog_height.ToString("F1")));
+		lbl_frog_height.SetText(string.Format(Localization.Localize("ENDGAME_height"), result.frog_height.ToString("F1")));
 		lbl_height_cash.SetText("+" + result.height_cash);
-		lbl_height_best.SetText(string.Format(Localization.Localize("ENDGAME_best"), result.last_frog_height.ToString("F1")));
+		lbl_last_frog_height.SetText(string.Format(Localization.Localize("ENDGAME_best"), result.last_frog_height.ToString("F1")));
 		
-		lbl_speed.SetText(string.Format(Localization.Localize("ENDGAME_speed"), (int)result.frog_speed));
+		lbl_frog_speed.SetText(string.Format(Localization.Localize("ENDGAME_speed"), (int)result.frog_speed));
 		lbl_speed_cash.SetText("+" + result.speed_cash);
-		lbl_speed_best.SetText(string.Format(Localization.Localize("ENDGAME_best"), (int)result.last_frog_speed));
+		lbl_last_frog_speed.SetText(string.Format(Localization.Localize("ENDGAME_best"), (int)result.last_frog_speed));
 		
 		lbl_stars.SetText(string.Format(Localization.Localize("ENDGAME_stars"), result.stars));
 		lbl_stars_cash.SetText("+" + result.stars_cash);
-		lbl_stars_best.SetText(string.Format(Localization.Localize("ENDGAME_best"), result.last_stars));
+		lbl_last_stars.SetText(string.Format(Localization.Localize("ENDGAME_best"), result.last_stars));
 		
 		// levelPercent is 0..1; rounded to the nearest whole percent.
 		lbl_level.SetText(string.Format(Localization.Localize("ENDGAME_level"), (int)(result.levelPercent * 100 + .5f)));
 		lbl_level_cash.SetText("+" + result.level_cash);
 		
 		lbl_total.SetText(Localization.Localize("ENDGAME_total"));
-		lbl_total_cash.SetText(string.Empty + result.cash);
+		lbl_cash.SetText(string.Empty + result.cash);
 		
 		lbl_challenge.SetText(string.Empty);
 		

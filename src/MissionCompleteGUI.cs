@@ -15,7 +15,7 @@ public class MissionCompleteGUI : MonoBehaviour
 	private const float BANNER_DROP = 100f;
 	
 	public PackedSprite ps_bgr;
-	public SpriteText lbl_title;
+	public SpriteText lbl_mission_complete;
 	public SpriteText lbl_mission;
 	
 	float hiddenY;
@@ -23,7 +23,7 @@ public class MissionCompleteGUI : MonoBehaviour
 	public void Init ()
 	{
 		hiddenY = transform.localPosition.y;
-		lbl_title.SetText(Localization.Localize("MISSIONCOMPLETE_title"));
+		lbl_mission_complete.SetText(Localization.Localize("MISSIONCOMPLETE_title"));
 		SetVisible(false);
 	}
 	
@@ -56,7 +56,7 @@ public class MissionCompleteGUI : MonoBehaviour
 	{
 		transform.localPosition = new Vector3(transform.localPosition.x, visible ? hiddenY - BANNER_DROP : hiddenY, transform.localPosition.z);
 		ps_bgr.gameObject.SetActive(visible);
-		lbl_title.gameObject.SetActive(visible);
+		lbl_mission_complete.gameObject.SetActive(visible);
 		lbl_mission.gameObject.SetActive(visible);
 	}
 }

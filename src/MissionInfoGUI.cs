@@ -29,7 +29,7 @@ public class MissionInfoGUI : MonoBehaviour
 	public bool isOpen { get; private set; }
 	
 	/// <summary>
-	/// Rank whose missions are shown; null once every rank is finished.
+	/// Rank whose missions are shown; null for the current rank, which Show reads again.
 	/// </summary>
 	Rank _rank;
 	/// <summary>
@@ -45,7 +45,7 @@ public class MissionInfoGUI : MonoBehaviour
 	
 	public void Init (bool inPopup)
 	{
-		Init(inPopup, Gamelogic.Me.missions.GetCurrentRankInfo());
+		Init(inPopup, null);
 	}
 	
 	public void Init (bool inPopup, Rank rank)
@@ -75,7 +75,8 @@ public class MissionInfoGUI : MonoBehaviour
 	void InitMission (int n, SpriteText lbl_mission, SpriteText lbl_progress, UIButton btn_skip)
 	{
 		int r = GetRankNumber();
-		Mission mission = _rank == null ? null : (n == 1 ? _rank.mission1 : _rank.mission2);
+		Rank rank = GetRank();
+		Mission mission = rank == null ? null : (n == 1 ? rank.mission1 : rank.mission2);
 		bool completed = mission != null && mission.isCompleted();
 		
 		// Past the last rank only the first row says that there are no new missions.
@@ -86,9 +87,18 @@ public class MissionInfoGUI : MonoBehaviour
 		btn_skip.spriteText.SetText(string.Format(Localization.Localize("MISSIONINFO_skip"), Gamelogic.Me.missions.GetMissionSkipPrice(r)));
 	}
 	
+	/// <summary>
+	/// Null once every rank is finished.
+	/// </summary>
+	Rank GetRank ()
+	{
+		return _rank != null ? _rank : Gamelogic.Me.missions.GetCurrentRankInfo();
+	}
+	
 	int GetRankNumber ()
 	{
-		return _rank != null ? _rank.rank : Gamelogic.Me.missions.rank;
+		Rank rank = GetRank();
+		return rank != null ? rank.rank : Gamelogic.Me.missions.rank;
 	}
 	
 	public void RefreshLocalization ()
@@ -96,8 +106,12 @@ public class MissionInfoGUI : MonoBehaviour
 		InitLabels();
 	}
 	
+	/// <summary>
+	/// Shows the missions as they are now, e.g. the new rank's after a level-up.
+	/// </summary>
 	public void Show ()
 	{
+		InitLabels();
 		isOpen = true;
 		transform.localPosition = new Vector3(transform.localPosition.x, hiddenY - PANEL_SLIDE, transform.localPosition.z);
 	}

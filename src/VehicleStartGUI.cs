@@ -14,7 +14,7 @@ public class VehicleStartGUI : GUIPopUp
 		surf
 	}
 	
-	public SpriteText lbl_title;
+	public SpriteText lbl_vehicle;
 	public PackedSprite ps_joyride;
 	public PackedSprite ps_surf;
 	
@@ -22,7 +22,7 @@ public class VehicleStartGUI : GUIPopUp
 	{
 		ps_joyride.gameObject.SetActive(type == eType.joyRide);
 		ps_surf.gameObject.SetActive(type == eType.surf);
-		lbl_title.SetText(Localization.Localize(type == eType.joyRide ? "VEHICLESTART_joyride" : "VEHICLESTART_surf"));
+		lbl_vehicle.SetText(Localization.Localize(type == eType.joyRide ? "VEHICLESTART_joyride" : "VEHICLESTART_surf"));
 		
 		yield return new WaitForSeconds(timeToDestroy);
 		
