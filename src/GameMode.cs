@@ -395,7 +395,7 @@ public class GameMode : MonoBehaviour
 		{
 			result.levelPercent = (rank.mission1.GetProgress() + rank.mission2.GetProgress()) / 2;
 		}
-		result.level_cash = (int)(result.levelPercent * 100);
+		result.level_cash = (int)(result.levelPercent * 100 + .5f);
 		result.cash = result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash + result.level_cash;
 		
 		save.BestDistance = Mathf.Max(save.BestDistance, result.frog_distance);

@@ -102,7 +102,8 @@ public class IngameMovingObject : MonoBehaviour
 
 	void LateUpdate()
 	{
-		if(! isVisible)
+		// Pause -> Main menu leaves no round while the options are open.
+		if(! isVisible || Gamelogic.GameMode == null)
 			return;
 
 		float camDiff = Camera.main.transform.position.x - lastCamPos;
