@@ -312,7 +312,8 @@ public static class Scene
 	/// the upgrade icons and level tags, list rows.</summary>
 	static void Details(HUD hud, GUIPopUpLayer popups)
 	{
-		Move(hud, hud.launchscene_container, "btn_options btn_moregames btn_shop btn_theme_sea btn_theme_iceland btn_theme_iceland_inactive btn_collection go_buyTheme_comp go_facebook go_watchVideo");
+		Move(hud, hud.launchscene_container, "btn_options btn_moregames btn_shop btn_theme_sea btn_theme_iceland btn_theme_iceland_inactive btn_collection go_facebook go_watchVideo");
+		Move(hud, hud.btn_theme_iceland_inactive.transform, "go_buyTheme_comp");
 		Move(hud, hud.go_buyTheme_comp.transform, "btn_buyIcelandTheme lbl_themechange_title lbl_themechange_coin");
 		Move(hud, hud.go_facebook.transform, "lbl_freegem_cash btn_freegems");
 		Move(hud, hud.go_watchVideo.transform, "lbl_watchvideo_cash btn_watchVideo");
