@@ -204,7 +204,7 @@ public class EndGameGUI : GUIPopUp
 		if (pressed) return;
 		
 		pressed = true;
-		Gamelogic.Instance.StartCoroutine(Continue_OnClick());
+		Gamelogic.Instance.StartCoroutine(PauseGUI.Retry_OnClick());
 	}
 	
 	IEnumerator Shop_OnClick ()
@@ -213,29 +213,5 @@ public class EndGameGUI : GUIPopUp
 		// round starts.
 		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.CloseActivePopUp());
 		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowUpgradeGUI(UpgradeGUI.eContinueType.startNewGameMode));
-	}
-	
-	IEnumerator Continue_OnClick ()
-	{
-		// The same sequence as PauseGUI's Retry: close every popup, show the loading popup, start
-		// the game mode, close the loading popup, then the rank-up screen when both missions are
-		// done.
-		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.CloseActivePopUps());
-		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowIngameLoading());
-		yield return Gamelogic.Instance.StartCoroutine(Gamelogic.Instance.StartGameModeImmediate());
-		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.CloseActivePopUp());
-		
-		if (Gamelogic.Me.missions.CheckRankAchieved())
-		{
-			Rank rank = Gamelogic.Me.missions.GetCurrentRankInfo();
-			Gamelogic.Me.missions.JumpToNextRank();
-			
-			yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowMissionLevelUpGUI(rank));
-			Gamelogic.GameMode.RefreshHUD();
-			Gamelogic.GameMode.hud.SetMissionInfoGUIVisible(true);
-		}
-		
-		if (Gamelogic.GameMode != null)
-			Gamelogic.GameMode.OnGameModeShow();
 	}
 }

@@ -125,7 +125,7 @@ public class PauseGUI : GUIPopUp
 		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowOptionsGUI());
 	}
 	
-	IEnumerator Retry_OnClick (){
+	public static IEnumerator Retry_OnClick (){
 		// Sequence: close every popup, show the loading popup, restart the game mode, then close
 		// the loading popup, which is now the active one.
 		yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.CloseActivePopUps());
