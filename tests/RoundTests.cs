@@ -1,0 +1,180 @@
+// Jobs 2-9 of the design's list: a round and what happens in flight, through the player's input.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class RoundTests
+{
+	static Frog Frog => Gamelogic.Instance.Froggy;
+
+	/// <summary>A player past the first days (no hand hints), set up by the game's own classes, then the program started again.</summary>
+	internal static Play Veteran(Action<User> setup = null)
+	{
+		var p = new Play();
+		Gamelogic.Me.saveData.JumpAttempts = 11;
+		setup?.Invoke(Gamelogic.Me);
+		p.Restart();
+		return p;
+	}
+
+	/// <summary>Waits until the results screen opens (or the time runs out).</summary>
+	internal static void WaitForResults(Play p, int seconds = 60)
+	{
+		for (int i = 0; i < seconds && !Play.Popups().Contains("EndGameGUI"); i++)
+		{
+			p.Run("wait 1");
+		}
+	}
+
+	/// <summary>Puts a pooled object in the frog's way, as the theme spawns it.</summary>
+	internal static void Place(IngameMovingObject o, float dx = 0, float dy = 0)
+	{
+		o.Create(0);
+		o.transform.position = Frog.transform.position + new Vector3(dx, dy, 0);
+	}
+
+	internal static int Number(string screen, string pattern) => int.Parse(Regex.Match(screen, pattern).Groups[1].Value);
+
+	[Fact]
+	public void ARoundFromKickToResultsCreditsCoinsAndSavesBestsAndDay()
+	{
+		using var p = new Play();
+		Assert.Contains("Day 1", p.Screen());
+		p.Run("press btn_start", "wait 3");
+		Assert.Contains("Tap to bounce!", p.Screen());
+		p.Run("press btn_bgr");
+		WaitForResults(p);
+		string results = p.Screen();
+		Assert.Equal("EndGameGUI", Play.Popups().Last());
+		int distance = Number(results, @"Distance: (\d+) m");
+		int total = Number(results, @"lbl_cash: (\d+)");
+		Assert.True(distance > 10);
+		Assert.Contains("+" + distance, results);
+
+		p.Restart();
+		string start = p.Screen();
+		Assert.Contains("lbl_coins: " + total, start);
+		Assert.Contains("Best: " + distance + " m / Day 2", start);
+	}
+
+	[Fact]
+	public void TheJetpackHeldFliesOnAndDrainsTheFuelBar()
+	{
+		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.Jetpack, 1));
+		p.Run("press btn_start", "wait 2");
+		var bar = Gamelogic.GameMode.hud.pb_jetpack;
+		float fuel = bar.Value, y = Frog.transform.position.y;
+		Assert.True(fuel > 0);
+		p.Run("hold btn_jetpack", "wait 0.5");
+		Assert.True(bar.Value < fuel);
+		Assert.True(Frog.transform.position.y > y);
+		p.Run("release btn_jetpack");
+	}
+
+	/// <summary>Runs frames until the frog falls below that height.</summary>
+	static void FallBelow(Play p, float y)
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			float before = Frog.transform.position.y;
+			p.Host.RunFrames(1);
+			if (Frog.transform.position.y < Math.Min(before, y))
+			{
+				return;
+			}
+		}
+	}
+
+	/// <summary>How far the frog gets in a few frames.</summary>
+	static float Progress(Play p)
+	{
+		float x = Frog.transform.position.x;
+		p.Host.RunFrames(3);
+		return Frog.transform.position.x - x;
+	}
+
+	[Fact]
+	public void MinesBeachBallsAndBubblesLaunchTheFallingFrog()
+	{
+		using var p = Veteran();
+		p.Run("press btn_start", "wait 1");
+		var theme = Gamelogic.GameMode.GetCurrentTheme();
+		foreach (var helper in new[] { theme.OnWaterHelperIngameObjectList_mines[0], theme.OnWaterHelperIngameObjectList_others[0], theme.OnWaterHelperIngameObjectList_bubbles[0] })
+		{
+			FallBelow(p, 0);
+			Place(helper);
+			p.Host.RunFrames(1);
+			float y = Frog.transform.position.y;
+			p.Host.RunFrames(3);
+			Assert.True(Frog.transform.position.y > y, helper.name);
+		}
+		Assert.Equal(GameMode.State.Fly, Gamelogic.GameMode.state);
+		Assert.Equal(1, PlayerPrefs.GetInt("FS_userparam_gc_jump_on_ball", 0));
+	}
+
+	[Fact]
+	public void TheMagnetPullsStarsInAndARedStarRefillsTheJetpack()
+	{
+		using var p = Veteran(me =>
+		{
+			me.saveData.SaveUpgrade(Upgrade.Type.Jetpack, 1);
+			me.saveData.SaveUpgrade(Upgrade.Type.StarBoost, 1);
+		});
+		p.Run("press btn_start", "wait 1", "hold btn_jetpack", "wait 0.5", "release btn_jetpack");
+		var bar = Gamelogic.GameMode.hud.pb_jetpack;
+		float fuel = bar.Value;
+		var pool = ObjectPool.Instance;
+		Place(pool.PowerupList[0]);
+		p.Host.RunFrames(2);
+		Assert.True(Frog.isMagnetInUse());
+		// out of reach of a hit, in reach of the magnet
+		var star = pool.StarList[0];
+		Place(star, 150, 100);
+		p.Host.RunFrames(2);
+		Assert.True(star.isInMagnet);
+		p.Host.RunFrames(30);
+		Assert.False(star.isVisible);
+		Place(pool.StarGoldList[0]);
+		p.Host.RunFrames(10);
+		Assert.True(bar.Value > fuel);
+	}
+
+	[Fact]
+	public void TheShieldTakesTheFirstBirdAndTheNextOneSlowsTheFrog()
+	{
+		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.Shield, 1));
+		p.Run("press btn_start", "wait 1");
+		var birds = ObjectPool.Instance.FlyingIngameObjectList;
+		float before = Progress(p);
+		Place(birds[0]);
+		p.Host.RunFrames(1);
+		Assert.Equal(0, Gamelogic.GameMode.birdShieldCount);
+		float shielded = Progress(p);
+		Assert.True(shielded > before * 0.95f, $"{shielded} after the shield, {before} before");
+		Place(birds[1]);
+		p.Host.RunFrames(1);
+		Assert.True(Progress(p) < shielded * 0.9f);
+		Assert.Equal(2, PlayerPrefs.GetInt("FS_userparam_gc_kill_birds", 0));
+	}
+
+	[Fact]
+	public void ASlowFrogBouncesOffTheIceWallInIceland()
+	{
+		using var p = Veteran(me =>
+		{
+			me.saveData.HasIceland = true;
+			me.saveData.StarterTheme = IngameTheme.eIngameThemeType.iceland;
+		});
+		Assert.Equal(IngameTheme.eIngameThemeType.iceland, Gamelogic.GameMode.GetCurrentTheme().Type);
+		p.Run("press btn_start", "wait 1");
+		var wall = ObjectPool.Instance.IceWall;
+		wall.Create(0);
+		wall.transform.position = Frog.transform.position + new Vector3(60, 0, 0);
+		p.Host.RunFrames(2);
+		Assert.True(Gamelogic.GameMode.icewallCollided);
+		Assert.True(Progress(p) < 0);
+		Assert.True(wall.renderer.enabled);
+	}
+}
