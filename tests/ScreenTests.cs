@@ -314,7 +314,9 @@ public class ScreenTests
 		Assert.Equal(new[] { "ExitGUI" }, Play.Popups());
 		play.Run("key escape", "wait 1");
 		Assert.Empty(Play.Popups());
-		play.Run("press btn_options", "key escape", "wait 1");
+		play.Run("press btn_options", "press btn_gamecredits", "key escape");
+		Assert.Equal(new[] { "OptionsGUI" }, Play.Popups());
+		play.Run("key escape");
 		Assert.Empty(Play.Popups());
 
 		Gamelogic.Me.saveData.JumpAttempts = 1;
@@ -347,6 +349,7 @@ public class ScreenTests
 		Assert.Equal(0.25f, Time.timeScale);
 		play.Run("key space");
 		Assert.False(Shown(play, "btn_hand"));
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -377,6 +380,7 @@ public class ScreenTests
 		string[] shown = { Label(play, "lbl_coins"), Label(play, "lbl_daycount"), Label(play, "lbl_progress2") };
 		Assert.StartsWith("Best: ", shown[1]);
 		Assert.NotEqual("Best: 0 m / Day 2", shown[1]);
+		Assert.NotEqual("15 to go", shown[2]);
 
 		play.Restart();
 		Assert.Equal(shown, new[] { Label(play, "lbl_coins"), Label(play, "lbl_daycount"), Label(play, "lbl_progress2") });
