@@ -74,7 +74,7 @@ public class ScreenTests
 
 	internal static bool Open(string popup) => Play.Popups().Contains(popup);
 
-	// past the first throw, which waits in slow motion for a tap
+	// a kick, then flight until the HUD takes input again
 	internal static void Flight(Play play) => play.Run("press btn_start", "wait 2.5");
 
 	// taps (Space) every half second until done
