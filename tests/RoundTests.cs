@@ -10,22 +10,23 @@ public class RoundTests
 	static Frog Frog => Gamelogic.Instance.Froggy;
 
 	/// <summary>A player past the first days (no hand hints), set up by the game's own classes, then the program started again.</summary>
-	internal static Play Veteran(Action<User> setup = null)
+	internal static Play Veteran(Action<User> setup = null, int seed = 1)
 	{
-		var p = new Play();
+		var p = new Play(seed: seed);
 		Gamelogic.Me.saveData.JumpAttempts = 11;
 		setup?.Invoke(Gamelogic.Me);
 		p.Restart();
 		return p;
 	}
 
-	/// <summary>Waits until the results screen opens (or the time runs out).</summary>
-	internal static void WaitForResults(Play p, int seconds = 60)
+	/// <summary>Waits until the popup opens (or the time runs out).</summary>
+	internal static void WaitFor(Play p, string popup = "EndGameGUI", int seconds = 60)
 	{
-		for (int i = 0; i < seconds && !Play.Popups().Contains("EndGameGUI"); i++)
+		for (int i = 0; i < seconds * 2 && !Play.Popups().Contains(popup); i++)
 		{
-			p.Run("wait 1");
+			p.Run("wait 0.5");
 		}
+		Assert.Contains(popup, Play.Popups());
 	}
 
 	/// <summary>Puts a pooled object in the frog's way, as the theme spawns it.</summary>
@@ -45,9 +46,8 @@ public class RoundTests
 		p.Run("press btn_start", "wait 3");
 		Assert.Contains("Tap to bounce!", p.Screen());
 		p.Run("press btn_bgr");
-		WaitForResults(p);
+		WaitFor(p);
 		string results = p.Screen();
-		Assert.Equal("EndGameGUI", Play.Popups().Last());
 		int distance = Number(results, @"Distance: (\d+) m");
 		int total = Number(results, @"lbl_cash: (\d+)");
 		Assert.True(distance > 10);
@@ -176,5 +176,92 @@ public class RoundTests
 		Assert.True(Gamelogic.GameMode.icewallCollided);
 		Assert.True(Progress(p) < 0);
 		Assert.True(wall.renderer.enabled);
+	}
+
+	[Fact]
+	public void AVehiclePickupStartsAJoyrideWithItsPopupAndATapHeldClimbs()
+	{
+		using var p = Veteran(seed: 2);
+		p.Run("press btn_start", "wait 1");
+		Place(ObjectPool.Instance.VehicleList[0]);
+		p.Host.RunFrames(2);
+		Assert.Equal("VehicleStartGUI", Play.Popups().Last());
+		Assert.Contains("lbl_vehicle: Joyride!", p.Screen());
+		p.Run("wait 2");
+		Assert.Empty(Play.Popups());
+		Assert.Equal(GameMode.State.Seagull, Gamelogic.GameMode.state);
+		float y = Frog.transform.position.y;
+		p.Run("hold space", "wait 0.5", "release space");
+		Assert.True(Frog.transform.position.y > y + 100);
+	}
+
+	[Fact]
+	public void FarInFlightTheWorldChangesToTheVolcanoWhoseLavaBurns()
+	{
+		using var p = Veteran();
+		p.Run("press btn_start", "wait 1");
+		// a chain of mines keeps the frog flying fast
+		var mines = Gamelogic.GameMode.GetCurrentTheme().OnWaterHelperIngameObjectList_mines;
+		for (int i = 0; i < 200 && Frog.GetDistance() < GameMode.THEME_CHANGE_DISTANCE; i++)
+		{
+			Place(mines[i % 2]);
+			p.Host.RunFrames(15);
+		}
+		p.Run("wait 3");
+		Assert.Equal(IngameTheme.eIngameThemeType.vulkhan, Gamelogic.GameMode.GetCurrentTheme().Type);
+		Assert.Single(Engine.SceneObjects<IngameTheme>());
+		WaitFor(p, "BuyLavaUpgradeHelp");
+		Assert.Contains("Lava burns!", p.Screen());
+		p.Run("press btn_ok");
+		WaitFor(p);
+		Assert.True(Gamelogic.Me.saveData.IsLavaReached);
+	}
+
+	[Fact]
+	public void ATreasureChestFoundInFlightShowsItsItemWhichIsSaved()
+	{
+		using var p = Veteran();
+		p.Run("press btn_start", "wait 1");
+		Place(Gamelogic.GameMode.GetCurrentTheme().OnWaterCollectionIngameObjectList[0]);
+		p.Run("wait 4");
+		var item = Gamelogic.GameMode.hud.spr_collection_item;
+		Assert.True(item.activeInHierarchy && item.renderer.enabled);
+		Assert.StartsWith("collection_", item.renderer.material.mainTexture.name);
+		WaitFor(p);
+		p.Restart();
+		Assert.Equal(1, Gamelogic.Instance.collectionItems.Sum(c => c.count));
+	}
+
+	[Fact]
+	public void AMysteryBoxFromTheFlightOpensAtTheEndAndItsCoinsAreCredited()
+	{
+		using var p = Veteran();
+		p.Run("press btn_start", "wait 1");
+		Place(ObjectPool.Instance.MysteryBoxList[0]);
+		WaitFor(p, "MysteryBoxGUI");
+		Assert.DoesNotContain("lbl_description", p.Screen());
+		p.Run("press btn_base_icon");
+		Assert.Contains("lbl_description: +" + GameMode.MYSTERYBOX_COINS, p.Screen());
+		p.Run("press btn_ok");
+		WaitFor(p);
+		int total = Number(p.Screen(), @"lbl_cash: (\d+)");
+		p.Restart();
+		Assert.Contains("lbl_coins: " + (total + GameMode.MYSTERYBOX_COINS), p.Screen());
+	}
+
+	[Fact]
+	public void ASecondChanceRelaunchesFromTheSinkOnce()
+	{
+		using var p = Veteran(me => me.saveData.Mysterybox_SecondChance = 1);
+		p.Run("press btn_start");
+		for (int i = 0; i < 60 && Gamelogic.GameMode.state != GameMode.State.Sink; i++)
+		{
+			p.Run("wait 0.5");
+		}
+		p.Run("wait 3");
+		Assert.Equal(GameMode.State.Fly, Gamelogic.GameMode.state);
+		Assert.Contains("button btn_pause", p.Screen());
+		Assert.Equal(0, Gamelogic.Me.saveData.Mysterybox_SecondChance);
+		WaitFor(p);
 	}
 }
