@@ -53,6 +53,8 @@ public class RoundTests
 		Assert.True(distance > 10);
 		Assert.Contains("+" + distance, results);
 
+		p.Run("press btn_continue", "wait 3");
+		Assert.Contains("lbl_coins: " + total, p.Screen());
 		p.Restart();
 		string start = p.Screen();
 		Assert.Contains("lbl_coins: " + total, start);
@@ -263,5 +265,38 @@ public class RoundTests
 		Assert.Contains("button btn_pause", p.Screen());
 		Assert.Equal(0, Gamelogic.Me.saveData.Mysterybox_SecondChance);
 		WaitFor(p);
+	}
+
+	[Fact]
+	public void TheRoundsCashIsTheSumOfItsFiguresAndBestsAreKeptUnlessBeaten()
+	{
+		using var p = Veteran(me =>
+		{
+			me.saveData.Cash = 1000;
+			me.saveData.BestDistance = 500;
+			me.saveData.BestHeight = 50;
+			me.saveData.BestSpeed = 50;
+			me.saveData.MostStars = 30;
+		});
+		p.Run("press btn_start");
+		WaitFor(p);
+		string results = p.Screen();
+		int distance = Number(results, @"Distance: (\d+) m"), speed = Number(results, @"Speed: (\d+)"), stars = Number(results, @"Stars: (\d+)");
+		int level = Number(results, @"lbl_level_cash: \+(\d+)");
+		Assert.Equal(distance, Number(results, @"lbl_distance_cash: \+(\d+)"));
+		Assert.Equal(speed, Number(results, @"lbl_speed_cash: \+(\d+)"));
+		Assert.Equal(stars, Number(results, @"lbl_stars_cash: \+(\d+)"));
+		Assert.InRange(level, 1, 100);
+		int total = Number(results, @"lbl_cash: (\d+)");
+		Assert.Equal(distance + Number(results, @"lbl_height_cash: \+(\d+)") + speed + stars + level, total);
+		foreach (string best in new[] { "Best: 500 m", "Best: 50.0", "Best: 50", "Best: 30" })
+		{
+			Assert.Contains(best, results);
+		}
+
+		p.Restart();
+		var save = Gamelogic.Me.saveData;
+		Assert.Equal(1000 + total, save.Cash);
+		Assert.Equal(new[] { 500f, 50f, 50f, 30f }, new[] { save.BestDistance, save.BestHeight, save.BestSpeed, save.MostStars });
 	}
 }
