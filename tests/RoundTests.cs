@@ -197,12 +197,10 @@ public class RoundTests
 		Assert.True(Frog.transform.position.y > y + 100);
 	}
 
-	[Fact]
-	public void FarInFlightTheWorldChangesToTheVolcanoWhoseLavaBurns()
+	/// <summary>Kicks, keeps the frog flying fast on a chain of mines past the world change, and waits for it.</summary>
+	static void FlyToTheVolcano(Play p)
 	{
-		using var p = Veteran();
 		p.Run("press btn_start", "wait 1");
-		// a chain of mines keeps the frog flying fast
 		var mines = Gamelogic.GameMode.GetCurrentTheme().OnWaterHelperIngameObjectList_mines;
 		for (int i = 0; i < 200 && Frog.GetDistance() < GameMode.THEME_CHANGE_DISTANCE; i++)
 		{
@@ -210,6 +208,13 @@ public class RoundTests
 			p.Host.RunFrames(15);
 		}
 		p.Run("wait 3");
+	}
+
+	[Fact]
+	public void FarInFlightTheWorldChangesToTheVolcanoWhoseLavaBurns()
+	{
+		using var p = Veteran();
+		FlyToTheVolcano(p);
 		Assert.Equal(IngameTheme.eIngameThemeType.vulkhan, Gamelogic.GameMode.GetCurrentTheme().Type);
 		Assert.Single(Engine.SceneObjects<IngameTheme>());
 		WaitFor(p, "BuyLavaUpgradeHelp");
@@ -298,5 +303,23 @@ public class RoundTests
 		var save = Gamelogic.Me.saveData;
 		Assert.Equal(1000 + total, save.Cash);
 		Assert.Equal(new[] { 500f, 50f, 50f, 30f }, new[] { save.BestDistance, save.BestHeight, save.BestSpeed, save.MostStars });
+	}
+
+	[Fact]
+	public void WithLavaResistTheFrogBouncesOffTheLavaAndNoHelpIsShown()
+	{
+		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.LavaResist, 1));
+		FlyToTheVolcano(p);
+		var lava = Gamelogic.GameMode.GetCurrentTheme().DynamicWater.transform.position.y + Water.Height;
+		bool bounced = false;
+		for (int i = 0; i < 3000 && Gamelogic.GameMode.state == GameMode.State.Fly; i++)
+		{
+			p.Host.RunFrames(1);
+			bounced |= Frog.transform.position.y <= lava && Gamelogic.GameMode.state == GameMode.State.Fly;
+		}
+		Assert.True(bounced);
+		WaitFor(p);
+		Assert.DoesNotContain("BuyLavaUpgradeHelp", Play.Popups());
+		Assert.True(Gamelogic.Me.saveData.IsLavaReached);
 	}
 }
