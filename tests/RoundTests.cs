@@ -69,7 +69,8 @@ public class RoundTests
 		var bar = Gamelogic.GameMode.hud.pb_jetpack;
 		float fuel = bar.Value, y = Frog.transform.position.y;
 		Assert.True(fuel > 0);
-		p.Run("hold btn_jetpack", "wait 0.5");
+		Assert.Equal("", p.Run("hold btn_jetpack"));
+		p.Run("wait 0.5");
 		Assert.True(bar.Value < fuel);
 		Assert.True(Frog.transform.position.y > y);
 		p.Run("release btn_jetpack");
@@ -172,8 +173,7 @@ public class RoundTests
 		Assert.Equal(IngameTheme.eIngameThemeType.iceland, Gamelogic.GameMode.GetCurrentTheme().Type);
 		p.Run("press btn_start", "wait 1");
 		var wall = ObjectPool.Instance.IceWall;
-		wall.Create(0);
-		wall.transform.position = Frog.transform.position + new Vector3(60, 0, 0);
+		Place(wall, 60);
 		p.Host.RunFrames(2);
 		Assert.True(Gamelogic.GameMode.icewallCollided);
 		Assert.True(Progress(p) < 0);
@@ -280,7 +280,7 @@ public class RoundTests
 			me.saveData.Cash = 1000;
 			me.saveData.BestDistance = 500;
 			me.saveData.BestHeight = 50;
-			me.saveData.BestSpeed = 50;
+			me.saveData.BestSpeed = 40;
 			me.saveData.MostStars = 30;
 		});
 		p.Run("press btn_start");
@@ -294,7 +294,7 @@ public class RoundTests
 		Assert.InRange(level, 1, 100);
 		int total = Number(results, @"lbl_cash: (\d+)");
 		Assert.Equal(distance + Number(results, @"lbl_height_cash: \+(\d+)") + speed + stars + level, total);
-		foreach (string best in new[] { "Best: 500 m", "Best: 50.0", "Best: 50", "Best: 30" })
+		foreach (string best in new[] { "Best: 500 m", "Best: 50.0", "Best: 40", "Best: 30" })
 		{
 			Assert.Contains(best, results);
 		}
@@ -302,7 +302,7 @@ public class RoundTests
 		p.Restart();
 		var save = Gamelogic.Me.saveData;
 		Assert.Equal(1000 + total, save.Cash);
-		Assert.Equal(new[] { 500f, 50f, 50f, 30f }, new[] { save.BestDistance, save.BestHeight, save.BestSpeed, save.MostStars });
+		Assert.Equal(new[] { 500f, 50f, 40f, 30f }, new[] { save.BestDistance, save.BestHeight, save.BestSpeed, save.MostStars });
 	}
 
 	[Fact]
