@@ -221,7 +221,7 @@ public static class Scene
 		theme.OnWaterHelperIngameObjectList_mines = Many(2, fg, "mine", Kind.akna, 50, typeof(PackedSprite));
 		theme.OnWaterHelperIngameObjectList_bubbles = Many(2, fg, "bubble", Kind.bubble, 50, typeof(PackedSprite));
 		theme.OnWaterHelperIngameObjectList_others = Many(2, fg, "beachball", Kind.beachball, 50, typeof(PackedSprite));
-		theme.OnWaterCollectionIngameObjectList = Many(1, fg, "chest", Kind.collection_box, 60);
+		theme.OnWaterCollectionIngameObjectList = Many(1, fg, "chest", Kind.collection_box, 60, typeof(PackedSprite));
 		theme.OnWaterEnemyIngameObjectList = type == ThemeType.iceland ? Many(2, fg, "icecube", Kind.icecube, 60) : Many(2, fg, "faronk", Kind.faronk, 60);
 		return theme;
 	}
