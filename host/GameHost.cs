@@ -11,6 +11,8 @@ using UnityEngine;
 public class GameHost
 {
 	public const int FramesAfterCommand = 5;
+	// the tutorial trigger stands across the seagull's whole flight height
+	public const float SeagullTriggerWidth = 200;
 
 	readonly string prefsFolder;
 	readonly bool online;
@@ -30,6 +32,7 @@ public class GameHost
 		this.prefsFolder = prefsFolder ?? DefaultPrefsFolder;
 		this.online = online;
 		this.seed = seed;
+		FreshStatics();
 		Load();
 		Wait(startSeconds);
 	}
@@ -38,6 +41,24 @@ public class GameHost
 	{
 		get => Engine.Reachability != NetworkReachability.NotReachable;
 		set => Engine.Reachability = value ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+	}
+
+	static Dictionary<FieldInfo, object> initialStatics;
+
+	/// <summary>A new program starts with the game's static fields as they first were; a scene reload keeps them.</summary>
+	static void FreshStatics()
+	{
+		if (initialStatics != null)
+		{
+			foreach (var field in initialStatics)
+			{
+				field.Key.SetValue(null, field.Value);
+			}
+			return;
+		}
+		initialStatics = typeof(Gamelogic).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
 	}
 
 	void Load()
@@ -68,7 +89,7 @@ public class GameHost
 	}
 
 	/// <summary>Unity's trigger contacts for the frog, which the engine stand-in moves without physics: the water
-	/// (or lava) fills the world below its surface, an ice wall is a band as wide as its hit radius, any other
+	/// (or lava) fills the world below its surface, an ice wall is a band as wide as its hit radius, a seagull tutorial trigger one SeagullTriggerWidth wide, any other
 	/// collider a circle. Entering sends OnTriggerEnter, staying OnTriggerStay.</summary>
 	void Contacts()
 	{
@@ -102,6 +123,8 @@ public class GameHost
 			case IngameObject.Type.water:
 			case IngameObject.Type.lava:
 				return frog.y <= at.y + Water.Height;
+			case IngameObject.Type.seagull_trigger:
+				return Math.Abs(frog.x - at.x) <= SeagullTriggerWidth / 2;
 			case IngameObject.Type.icewall:
 				return Math.Abs(frog.x - at.x) <= o.colliderRadius;
 			default:
