@@ -47,7 +47,6 @@ public static class Scene
 		made = new List<Component>();
 		filled = 0;
 		roots = new List<GameObject>();
-		Root("PluginManager", typeof(PluginManager));
 		Root("SoundManager", typeof(SoundManager));
 		Root("Localization", typeof(Localization));
 		var cursor = Root("CursorEffects", typeof(CursorEffects));
