@@ -6,11 +6,6 @@ using static ScreenTests;
 
 public class ScreenRuleTests
 {
-	public ScreenRuleTests()
-	{
-		HUD.isClearedMainMenu = true;
-	}
-
 	static void Retry(Play play)
 	{
 		Flight(play);

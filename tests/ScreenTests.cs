@@ -8,13 +8,6 @@ using Xunit;
 
 public class ScreenTests
 {
-	// The host keeps game statics from the game before: a launch-screen button pressed within 0.6 s of
-	// its end leaves btn_start ignored (HUD.isClearedMainMenu) in the next game.
-	public ScreenTests()
-	{
-		HUD.isClearedMainMenu = true;
-	}
-
 	class PaidStore : Store
 	{
 		public override string Purchase(eIAP_Item item) { return null; }
