@@ -412,6 +412,7 @@ public class GameMode : MonoBehaviour
 		Gamelogic.Me.missions.OnDayEnded();
 		Gamelogic.Me.SaveCollectionProgress();
 		save.Cash += result.cash;
+		hud.UpdateCoins();
 		
 		if (result.firstLavaJumped && Gamelogic.Me.upgrades[Upgrade.Type.LavaResist].Value == 0)
 		{
