@@ -90,7 +90,7 @@ public class GameHost
 
 	/// <summary>Unity's trigger contacts for the frog, which the engine stand-in moves without physics: the water
 	/// (or lava) fills the world below its surface, an ice wall is a band as wide as its hit radius, a seagull tutorial trigger one SeagullTriggerWidth wide, any other
-	/// collider a circle. Entering sends OnTriggerEnter, staying OnTriggerStay.</summary>
+	/// collider a circle in the screen plane (the frog flies in front of the world). Entering sends OnTriggerEnter, staying OnTriggerStay.</summary>
 	void Contacts()
 	{
 		var frog = Gamelogic.Instance == null ? null : Gamelogic.Instance.Froggy;
@@ -128,7 +128,7 @@ public class GameHost
 			case IngameObject.Type.icewall:
 				return Math.Abs(frog.x - at.x) <= o.colliderRadius;
 			default:
-				return (frog - at).sqrMagnitude <= 150 * 150;
+				return (frog.x - at.x) * (frog.x - at.x) + (frog.y - at.y) * (frog.y - at.y) <= 150 * 150;
 		}
 	}
 
