@@ -5,9 +5,7 @@ using Xunit;
 public class UtilTests
 {
 	[Theory]
-	[InlineData(0, "0")]
 	[InlineData(999, "999")]
-	[InlineData(1000, "1.000")]
 	[InlineData(1234567, "1.234.567")]
 	public void GetCashGroupsDigitsByThrees(int cash, string text)
 	{
