@@ -72,8 +72,8 @@ public class GameMode : MonoBehaviour
 			Destroy(theme.gameObject);
 		}
 		
-		// a newer round already owns the frog and the bar
-		if (Gamelogic.GameMode != null && Gamelogic.GameMode != this)
+		// a newer round already owns the frog and the bar, or the scene unloads with them
+		if (Gamelogic.GameMode != null && Gamelogic.GameMode != this || Gamelogic.Instance == null)
 		{
 			return;
 		}
