@@ -14,12 +14,7 @@ public class Localization : MonoBehaviour
 
 	private static Dictionary<string, string> strings = new Dictionary<string, string>();
 
-	private Language.eLanguage currentLanguageId;
-
-	public Language.eLanguage CurrentLanguageId
-	{
-		get { return currentLanguageId; }
-	}
+	public Language.eLanguage CurrentLanguageId { get; private set; }
 
 	void Awake()
 	{
@@ -58,7 +53,7 @@ public class Localization : MonoBehaviour
 		{
 			lang = Language.eLanguage.English;
 		}
-		currentLanguageId = lang;
+		CurrentLanguageId = lang;
 
 		strings.Clear();
 		TextAsset table = Resources.Load("Localization/" + CODES[(int)lang], typeof(TextAsset)) as TextAsset;
