@@ -12,11 +12,11 @@ public sealed class Play : IDisposable
 
 	public GameHost Host { get; private set; }
 
-	public Play(bool online = true, int seed = 1)
+	public Play(bool online = true, int seed = 1, float startSeconds = 2)
 	{
 		this.online = online;
 		this.seed = seed;
-		Host = new GameHost(Folder, online, seed);
+		Host = new GameHost(Folder, online, seed, startSeconds);
 	}
 
 	/// <summary>Starts the program again on the same saved progress.</summary>
