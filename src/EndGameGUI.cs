@@ -56,9 +56,7 @@ public class EndGameGUI : GUIPopUp
 		BlackGUIBehind();
 		
 		// The close button does the same thing as Continue.
-		InitCloseButton(delegate {
-			OnContinue();
-		});
+		InitCloseButton(OnContinue);
 		
 		yield return Gamelogic.Instance.StartCoroutine(PlayShowAnimation());
 	}
