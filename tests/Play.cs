@@ -27,6 +27,16 @@ public sealed class Play : IDisposable
 
 	public string Screen() => Host.Screen();
 
+	/// <summary>Runs frames until done (or the time runs out); returns done.</summary>
+	public bool Until(Func<bool> done, float seconds = 30)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++)
+		{
+			Host.RunFrames(1);
+		}
+		return done();
+	}
+
 	public static string[] Popups() => GameHost.OpenPopups().Select(p => p.GetType().Name).ToArray();
 
 	public void Dispose()

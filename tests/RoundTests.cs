@@ -22,10 +22,7 @@ public class RoundTests
 	/// <summary>Waits until the popup opens (or the time runs out).</summary>
 	internal static void WaitFor(Play p, string popup = "EndGameGUI", int seconds = 60)
 	{
-		for (int i = 0; i < seconds * 2 && !Play.Popups().Contains(popup); i++)
-		{
-			p.Run("wait 0.5");
-		}
+		p.Until(() => Play.Popups().Contains(popup), seconds);
 		Assert.Contains(popup, Play.Popups());
 	}
 
@@ -261,10 +258,7 @@ public class RoundTests
 	{
 		using var p = Veteran(me => me.saveData.Mysterybox_SecondChance = 1);
 		p.Run("press btn_start");
-		for (int i = 0; i < 60 && Gamelogic.GameMode.state != GameMode.State.Sink; i++)
-		{
-			p.Run("wait 0.5");
-		}
+		p.Until(() => Gamelogic.GameMode.state == GameMode.State.Sink);
 		p.Run("wait 3");
 		Assert.Equal(GameMode.State.Fly, Gamelogic.GameMode.state);
 		Assert.Contains("button btn_pause", p.Screen());

@@ -25,15 +25,6 @@ public class ScreenTests
 		return play.Screen().Split('\n').Contains("button " + button);
 	}
 
-	internal static bool Until(Play play, Func<bool> done, float seconds = 30)
-	{
-		for (int i = 0; i < seconds * 30 && !done(); i++)
-		{
-			play.Host.RunFrames(1);
-		}
-		return done();
-	}
-
 	internal static string Output(Action act, bool error = false)
 	{
 		var old = error ? Console.Error : Console.Out;
@@ -93,7 +84,7 @@ public class ScreenTests
 		Assert.Equal("Mission complete!", Label(play, "lbl_mission_complete"));
 		Assert.True(Tapping(play, () => Open("EndGameGUI")));
 		play.Run("press btn_continue");
-		Assert.True(Until(play, () => Open("MissionLevelUpGUI"), 5));
+		Assert.True(play.Until(() => Open("MissionLevelUpGUI"), 5));
 		Assert.Equal("2", Label(play, "btn_levelup text"));
 		Assert.Equal(2, PlayerPrefs.GetInt("missionRank", 0));
 	}
@@ -330,7 +321,7 @@ public class ScreenTests
 	{
 		using var play = new Play();
 		play.Run("press btn_start");
-		Assert.True(Until(play, () => Shown(play, "btn_hand")));
+		Assert.True(play.Until(() => Shown(play, "btn_hand")));
 		Assert.Equal("Tap to bounce!", Label(play, "lbl_hand_help"));
 		Assert.Equal(0, Time.timeScale);
 		play.Run("key space");
@@ -338,7 +329,7 @@ public class ScreenTests
 		Assert.Equal(1, Time.timeScale);
 
 		Gamelogic.Instance.Froggy.UseSeagull();
-		Assert.True(Until(play, () => Shown(play, "btn_hand")));
+		Assert.True(play.Until(() => Shown(play, "btn_hand")));
 		Assert.Equal(0.25f, Time.timeScale);
 		play.Run("key space");
 		Assert.False(Shown(play, "btn_hand"));
@@ -352,7 +343,7 @@ public class ScreenTests
 		Gamelogic.Me.saveData.JumpAttempts = 1;
 		Flight(play);
 		play.Run("press btn_pause", "press btn_retry");
-		Assert.True(Until(play, () => Open("DayCounterGUI"), 3));
+		Assert.True(play.Until(() => Open("DayCounterGUI"), 3));
 		Assert.Equal("Day", Label(play, "lbl_day"));
 		Assert.Equal("3", Label(play, "lbl_number"));
 		play.Run("wait 2");
