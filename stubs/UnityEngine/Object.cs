@@ -39,8 +39,6 @@ namespace UnityEngine
 		public Renderer renderer => go.renderer;
 		public Collider collider => go.collider;
 		public ParticleSystem particleSystem => go.particleSystem;
-		public AudioSource audio => go.audio;
-		public Camera camera => go.camera;
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();

@@ -94,8 +94,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform Find(string name) => FindChild(name);
-
 		internal List<GameObject> Subtree(List<GameObject> list = null)
 		{
 			list = list ?? new List<GameObject>();
