@@ -49,8 +49,7 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		public static void SetKey(KeyCode key, bool down) => Input.Set(Input.keys, Input.keysDown, Input.keysUp, key, down);
-		public static void SetMouseButton(int button, bool down) => Input.Set(Input.buttons, Input.buttonsDown, Input.buttonsUp, button, down);
+		public static void SetKey(KeyCode key, bool down) => Input.Set(key, down);
 		public static void SetMousePosition(Vector3 p) => Input.mousePosition = p;
 		public static void SetAcceleration(Vector3 a) => Input.acceleration = a;
 

@@ -141,27 +141,23 @@ namespace UnityEngine
 
 	public sealed class Input
 	{
-		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		internal static readonly HashSet<int> buttons = new HashSet<int>(), buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-		public static bool GetMouseButton(int button) => buttons.Contains(button);
-		public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
-		public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get; internal set; }
 		public static bool multiTouchEnabled { get; set; }
 
-		internal static void Set<T>(HashSet<T> held, HashSet<T> down, HashSet<T> up, T key, bool pressed)
+		internal static void Set(KeyCode key, bool pressed)
 		{
-			if (pressed && held.Add(key))
+			if (pressed && keys.Add(key))
 			{
-				down.Add(key);
+				keysDown.Add(key);
 			}
-			else if (!pressed && held.Remove(key))
+			else if (!pressed && keys.Remove(key))
 			{
-				up.Add(key);
+				keysUp.Add(key);
 			}
 		}
 
@@ -169,12 +165,9 @@ namespace UnityEngine
 		{
 			keysDown.Clear();
 			keysUp.Clear();
-			buttonsDown.Clear();
-			buttonsUp.Clear();
 			if (all)
 			{
 				keys.Clear();
-				buttons.Clear();
 			}
 		}
 	}
