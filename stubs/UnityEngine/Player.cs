@@ -213,13 +213,18 @@ namespace UnityEngine
 				}
 				else if (!before[i] && list[i].Live)
 				{
-					foreach (var mb in Behaviours(list[i]))
-					{
-						if (!mb.awoken && list[i].Live)
-						{
-							Awake(mb);
-						}
-					}
+					AwakeAll(list[i]);
+				}
+			}
+		}
+
+		static void AwakeAll(GameObject g)
+		{
+			foreach (var mb in Behaviours(g))
+			{
+				if (!mb.awoken && g.Live)
+				{
+					Awake(mb);
 				}
 			}
 		}
@@ -416,16 +421,7 @@ namespace UnityEngine
 					CopyFields(from, (Component)pair.Value, from.GetType(), map);
 				}
 			}
-			foreach (var g in copy.transform.Subtree())
-			{
-				foreach (var mb in Behaviours(g))
-				{
-					if (!mb.awoken && g.Live)
-					{
-						Awake(mb);
-					}
-				}
-			}
+			copy.transform.Subtree().ForEach(AwakeAll);
 			return (Object)map[original];
 		}
 
