@@ -53,9 +53,9 @@ namespace UnityEngine
 			get => isEnabled;
 			set
 			{
-				if (isEnabled && !value && this is MonoBehaviour mb && mb.awoken && go.Live)
+				if (!value && this is MonoBehaviour mb)
 				{
-					Player.Send(mb, "OnDisable");
+					Player.Disable(mb);
 				}
 				isEnabled = value;
 			}

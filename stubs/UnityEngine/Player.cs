@@ -187,6 +187,14 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void Disable(MonoBehaviour mb)
+		{
+			if (mb.awoken && mb.enabled && mb.go.Live)
+			{
+				Send(mb, "OnDisable");
+			}
+		}
+
 		internal static void Awake(MonoBehaviour mb)
 		{
 			mb.awoken = true;
@@ -358,10 +366,7 @@ namespace UnityEngine
 			{
 				foreach (var mb in Behaviours(g))
 				{
-					if (mb.awoken && mb.enabled && g.Live)
-					{
-						Send(mb, "OnDisable");
-					}
+					Disable(mb);
 				}
 			}
 			foreach (var g in list)
@@ -387,9 +392,9 @@ namespace UnityEngine
 			}
 			if (c is MonoBehaviour mb)
 			{
-				if (disable && mb.awoken && mb.enabled && mb.go.Live)
+				if (disable)
 				{
-					Send(mb, "OnDisable");
+					Disable(mb);
 				}
 				if (mb.awoken)
 				{
