@@ -7,11 +7,9 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		static bool quitRequested;
-
 		public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool QuitRequested => quitRequested;
+		public static bool QuitRequested { get; private set; }
 		public static event Action Quit;
 		public static event Action<int> LoadLevel;
 
@@ -20,7 +18,7 @@ namespace UnityEngine
 			Player.DestroyAll(true);
 			Player.ResetState();
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			quitRequested = false;
+			QuitRequested = false;
 			Quit = null;
 			LoadLevel = null;
 		}
@@ -80,7 +78,7 @@ namespace UnityEngine
 
 		internal static void RaiseQuit()
 		{
-			quitRequested = true;
+			QuitRequested = true;
 			Quit?.Invoke();
 		}
 

@@ -7,9 +7,8 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool destroyed;
-		string objectName;
 
-		public virtual string name { get => objectName; set => objectName = value; }
+		public virtual string name { get; set; }
 
 		public static void Destroy(Object obj) => Player.Destroy(obj, false);
 		public static void DestroyImmediate(Object obj) => Player.Destroy(obj, true);

@@ -43,7 +43,7 @@ namespace UnityEngine
 			Resources.registered.Clear();
 			Input.Clear(true);
 			Input.mousePosition = Input.acceleration = Vector3.zero;
-			Time.frameTime = Time.frameDelta = Time.fixedTime = Time.realTime = Time.levelLoadTime = 0;
+			Time.frameTime = Time.frameDelta = Time.fixedTime = Time.realtimeSinceStartup = Time.levelLoadTime = 0;
 			Time.inFixedUpdate = false;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
@@ -77,7 +77,7 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.frameDelta = step * Time.timeScale;
 			Time.frameTime += Time.frameDelta;
-			Time.realTime += step;
+			Time.realtimeSinceStartup += step;
 			StartPass();
 			while (Time.fixedDeltaTime > 0 && Time.fixedTime + Time.fixedDeltaTime <= Time.frameTime)
 			{

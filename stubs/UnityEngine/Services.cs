@@ -42,7 +42,7 @@ namespace UnityEngine
 
 	public sealed class Time
 	{
-		internal static float frameTime, frameDelta, fixedTime, realTime, levelLoadTime;
+		internal static float frameTime, frameDelta, fixedTime, levelLoadTime;
 		internal static bool inFixedUpdate;
 		public static float time => inFixedUpdate ? fixedTime : frameTime;
 		public static float timeSinceLevelLoad => frameTime - levelLoadTime;
@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup => realTime;
+		public static float realtimeSinceStartup { get; internal set; }
 	}
 
 	public sealed class Random
