@@ -98,7 +98,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1 }
+	public enum ForceMode { Impulse = 1 }
 
 	public sealed class Rigidbody : Component
 	{

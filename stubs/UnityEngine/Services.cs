@@ -6,10 +6,10 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum TouchScreenKeyboardType { Default = 0 }
+	public enum TouchScreenKeyboardType { }
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, X = 120 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum FontStyle { Normal = 0, Bold = 1 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+	public enum FontStyle { Bold = 1 }
 
 	public sealed class SleepTimeout
 	{
