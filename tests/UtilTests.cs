@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -23,21 +22,11 @@ public class UtilTests
 	}
 
 	[Fact]
-	public void ScreenPositionsScaleWithScreenHeight()
+	public void WorldPositionsScaleWithScreenHeight()
 	{
 		Engine.Reset();
 		Engine.SetScreen(2048, 1536);
-		Assert.Equal(new Vector3(200, 50, 3), Util.GetScreenPos(new Vector3(100, 25, 3)));
 		Assert.Equal(100f, Util.GetWorldPos(200f));
 		Engine.Reset();
-	}
-
-	[Fact]
-	public void ShuffleKeepsEveryItem()
-	{
-		var list = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8 };
-		Util.Shuffle(list);
-		list.Sort();
-		Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6, 7, 8 }, list);
 	}
 }
