@@ -98,26 +98,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static GameObject Find(string name)
-		{
-			string[] path = name.Trim('/').Split('/');
-			foreach (var g in Player.objects)
-			{
-				if (g.name == path[path.Length - 1] && g.Live && Matches(g.transform.parent, path, path.Length - 2, name.StartsWith("/")))
-				{
-					return g;
-				}
-			}
-			return null;
-		}
-
-		static bool Matches(Transform t, string[] path, int i, bool rooted)
-		{
-			if (i < 0)
-			{
-				return !rooted || t == null;
-			}
-			return t != null && t.name == path[i] && Matches(t.parent, path, i - 1, rooted);
-		}
+		public static GameObject Find(string name) => Player.objects.Find(g => g.name == name && g.Live);
 	}
 }

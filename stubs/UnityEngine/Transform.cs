@@ -80,19 +80,7 @@ namespace UnityEngine
 
 		public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
 
-		public Transform FindChild(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null)
-				{
-					return null;
-				}
-			}
-			return t;
-		}
+		public Transform FindChild(string name) => children.Find(c => c.name == name);
 
 		internal List<GameObject> Subtree(List<GameObject> list = null)
 		{
