@@ -1,5 +1,5 @@
 // The start: does Unity's part for the game. Builds the scene (Scene.cs), runs frames and executes typed
-// commands, one a line: press/hold/release NAME, key NAME, wait SECONDS, screen, quit.
+// commands, one a line: press/hold/release NAME [N], key NAME, wait SECONDS, screen, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -148,17 +148,25 @@ public class GameHost
 			return "";
 		}
 		string arg = words.Length > 1 ? words[1].Trim() : "";
+		// NAME N: the Nth visible button of that name, as screen numbers them
+		string[] named = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string name = arg;
+		int place = 0;
+		if (named.Length == 2 && int.TryParse(named[1], out place))
+		{
+			name = named[0];
+		}
 		string result = "";
 		switch (words[0].ToLowerInvariant())
 		{
 			case "press":
-				result = EZGUIInput.Press(arg) ? "" : "cannot press " + arg;
+				result = EZGUIInput.Press(name, place) ? "" : "cannot press " + arg;
 				break;
 			case "hold":
-				result = EZGUIInput.Hold(arg) || SetKey(arg, true) ? "" : "cannot hold " + arg;
+				result = EZGUIInput.Hold(name, place) || SetKey(arg, true) ? "" : "cannot hold " + arg;
 				break;
 			case "release":
-				result = EZGUIInput.Release(arg) || SetKey(arg, false) ? "" : "cannot release " + arg;
+				result = EZGUIInput.Release(name, place) || SetKey(arg, false) ? "" : "cannot release " + arg;
 				break;
 			case "key":
 				if (!SetKey(arg, true))
@@ -198,7 +206,7 @@ public class GameHost
 	}
 
 	/// <summary>The open popups (top last), every visible label with its text (a button's label is named after
-	/// the button), and the visible buttons.</summary>
+	/// the button), the visible buttons (with their place where several share a name) and progress bars.</summary>
 	public string Screen()
 	{
 		var text = new StringBuilder("popups:");
@@ -214,9 +222,16 @@ public class GameHost
 				text.AppendLine("label " + label.name + ": " + Flat(label.PlainText));
 			}
 		}
-		foreach (var button in EZGUIInput.VisibleButtons())
+		var buttons = EZGUIInput.VisibleButtons().Select(b => b.name).ToList();
+		var seen = new Dictionary<string, int>();
+		foreach (var name in buttons)
 		{
-			text.AppendLine("button " + button.name);
+			seen[name] = seen.GetValueOrDefault(name) + 1;
+			text.AppendLine("button " + name + (buttons.Count(b => b == name) > 1 ? " " + seen[name] : ""));
+		}
+		foreach (var bar in EZGUIInput.VisibleBars())
+		{
+			text.AppendLine("bar " + bar.name + ": " + bar.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		}
 		return text.ToString().TrimEnd();
 	}

@@ -317,7 +317,10 @@ public static class Scene
 		Move(hud, hud.go_facebook.transform, "lbl_freegem_cash btn_freegems");
 		Move(hud, hud.go_watchVideo.transform, "lbl_watchvideo_cash btn_watchVideo");
 		Move(hud, hud.btn_hand.transform, "btn_handEffect lbl_hand_help");
-		Move(hud, hud.hud_container, "btn_pause btn_jetpack btn_jetpack_nuclear pb_jetpack pb_jetpack_nuclear ps_datas lbl_distance lbl_height lbl_speed");
+		Move(hud, hud.hud_container, "btn_pause btn_jetpack btn_jetpack_nuclear ps_datas lbl_distance lbl_height lbl_speed");
+		// each fuel bar moves and hides with its button
+		Move(hud, hud.btn_jetpack.transform, "pb_jetpack");
+		Move(hud, hud.btn_jetpack_nuclear.transform, "pb_jetpack_nuclear");
 		foreach (var name in new[] { "particle", "shine" })
 		{
 			Part(hud.spr_collection_item.transform, name, typeof(ParticleSystem));

@@ -63,12 +63,13 @@ public class RoundTests
 	{
 		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.Jetpack, 1));
 		p.Run("press btn_start", "wait 2");
-		var bar = Gamelogic.GameMode.hud.pb_jetpack;
-		float fuel = bar.Value, y = Frog.transform.position.y;
+		// the fuel bar as the screen shows it
+		float Fuel() => float.Parse(p.Screen().Split('\n').Single(l => l.StartsWith("bar pb_jetpack: ")).Split(": ")[1], System.Globalization.CultureInfo.InvariantCulture);
+		float fuel = Fuel(), y = Frog.transform.position.y;
 		Assert.True(fuel > 0);
 		Assert.Equal("", p.Run("hold btn_jetpack"));
 		p.Run("wait 0.5");
-		Assert.True(bar.Value < fuel);
+		Assert.True(Fuel() < fuel);
 		Assert.True(Frog.transform.position.y > y);
 		p.Run("release btn_jetpack");
 	}

@@ -39,14 +39,14 @@ public class ScreenRuleTests
 		using var play = new Play();
 		Gamelogic.Me.saveData.Cash = 10000;
 		play.Run("press btn_shop", "wait 1");
-		Tap(play, Card(Upgrade.Type.Jetpack).btn_bgr);
+		play.Run("press " + Card(play, Upgrade.Type.Jetpack));
 		Assert.StartsWith("Requires", Label(play, "lbl_upgr_desc"));
 		Assert.Equal("cannot press btn_buy", play.Run("press btn_buy"));
 		Assert.Equal(10000, Gamelogic.Me.saveData.Cash);
 
-		Tap(play, Card(Upgrade.Type.AirDrag).btn_bgr);
+		play.Run("press " + Card(play, Upgrade.Type.AirDrag));
 		play.Run("press btn_buy", "press btn_buy");
-		Tap(play, Card(Upgrade.Type.Jetpack).btn_bgr);
+		play.Run("press " + Card(play, Upgrade.Type.Jetpack));
 		Assert.Equal("", play.Run("press btn_buy"));
 		Assert.Equal(1, Gamelogic.Me.upgrades[Upgrade.Type.Jetpack].Level);
 		Assert.Equal(10000 - 100 - 250 - 800, Gamelogic.Me.saveData.Cash);

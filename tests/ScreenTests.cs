@@ -41,19 +41,11 @@ public class ScreenTests
 		return text.ToString();
 	}
 
-	// a tap on one particular control, where several share its name
-	internal static void Tap(Play play, UIControlBase control)
+	// the shop card's button of that upgrade with its place, as the screen lists it: just before the card's icon
+	internal static string Card(Play play, Upgrade.Type type)
 	{
-		var ptr = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS, targetObj = control };
-		control.OnInput(ref ptr);
-		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
-		control.OnInput(ref ptr);
-		play.Host.RunFrames(GameHost.FramesAfterCommand);
-	}
-
-	internal static UpgradeGUIItem Card(Upgrade.Type type)
-	{
-		return Engine.SceneObjects<UpgradeGUIItem>().Single(c => c.GetComponentsInChildren<UpgradeIcon>().Any(i => i.type == type));
+		var lines = play.Screen().Split('\n').ToList();
+		return lines[lines.FindIndex(l => l.StartsWith("button icon_" + type + "(Clone)")) - 1].Substring("button ".Length);
 	}
 
 	internal static bool Open(string popup) => Play.Popups().Contains(popup);
@@ -97,7 +89,7 @@ public class ScreenTests
 		Gamelogic.Me.saveData.Cash = 1000;
 
 		play.Run("press btn_shop", "wait 1");
-		Tap(play, Card(Upgrade.Type.Jetpack).btn_bgr);
+		play.Run("press " + Card(play, Upgrade.Type.Jetpack));
 		Assert.Equal("JETPACK", Label(play, "lbl_upgr_name"));
 		play.Run("press btn_buy");
 		Assert.Equal("200", Label(play, "lbl_coins"));
@@ -233,14 +225,18 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void AboutLinkOpensItsAddress()
+	public void EachAboutLinkOpensItsAddress()
 	{
 		using var play = new Play();
 		play.Run("press btn_options", "press btn_about");
 		Assert.Equal(new[] { "OptionsGUI", "AboutGUI" }, Play.Popups());
-		string url = Output(() => play.Run("press btn_link")).Trim();
-		Assert.StartsWith("OpenURL: http", url);
-		Assert.Contains("label lbl_text: " + url.Substring("OpenURL: ".Length), play.Screen().Split('\n'));
+		var urls = new[] { 1, 2, 3 }.Select(i => Output(() => play.Run("press btn_link " + i)).Trim()).ToList();
+		Assert.Equal(3, urls.Distinct().Count());
+		foreach (var url in urls)
+		{
+			Assert.StartsWith("OpenURL: http", url);
+			Assert.Contains("label lbl_text: " + url.Substring("OpenURL: ".Length), play.Screen().Split('\n'));
+		}
 	}
 
 	[Fact]
@@ -371,7 +367,7 @@ public class ScreenTests
 		play.Run("press btn_options");
 		Assert.True(Shown(play, "btn_music_off"));
 		play.Run("press btn_back", "press btn_shop", "wait 1");
-		Assert.Equal("1", Card(Upgrade.Type.KickPower).lbl_upgrade_value.PlainText);
+		Assert.Contains("bar upgradeTag0: 1", play.Screen().Split('\n'));
 		play.Run("press btn_continue", "wait 2", "press btn_collection", "wait 2");
 		Assert.Equal("2X", Label(play, "count"));
 	}
