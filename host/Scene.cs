@@ -217,12 +217,24 @@ public static class Scene
 		Add<MeshFilter>(theme.DynamicWater);
 		Add<Collider>(theme.DynamicWater);
 		Add<IngameObject>(theme.DynamicWater).type = type == ThemeType.vulkhan ? Kind.lava : Kind.water;
-		theme.OnWaterHelperIngameObjectList_mines = Many(2, fg, "mine", Kind.akna, 50, typeof(PackedSprite));
-		theme.OnWaterHelperIngameObjectList_bubbles = Many(2, fg, "bubble", Kind.bubble, 50, typeof(PackedSprite));
-		theme.OnWaterHelperIngameObjectList_others = Many(2, fg, "beachball", Kind.beachball, 50, typeof(PackedSprite));
-		theme.OnWaterCollectionIngameObjectList = Many(1, fg, "chest", Kind.collection_box, 60, typeof(PackedSprite));
-		theme.OnWaterEnemyIngameObjectList = type == ThemeType.iceland ? Many(2, fg, "icecube", Kind.icecube, 60) : Many(2, fg, "faronk", Kind.faronk, 60);
+		theme.OnWaterHelperIngameObjectList_mines = OnWater(Many(2, fg, "mine", Kind.akna, 50, typeof(PackedSprite)));
+		theme.OnWaterHelperIngameObjectList_bubbles = OnWater(Many(2, fg, "bubble", Kind.bubble, 50, typeof(PackedSprite)));
+		theme.OnWaterHelperIngameObjectList_others = OnWater(Many(2, fg, "beachball", Kind.beachball, 50, typeof(PackedSprite)));
+		theme.OnWaterCollectionIngameObjectList = OnWater(Many(1, fg, "chest", Kind.collection_box, 60, typeof(PackedSprite)));
+		theme.OnWaterEnemyIngameObjectList = OnWater(type == ThemeType.iceland ? Many(2, fg, "icecube", Kind.icecube, 60) : Many(2, fg, "faronk", Kind.faronk, 60));
 		return theme;
+	}
+
+	/// <summary>Objects on the water stand at its surface (the water's top, Water.Height above the foreground) and ride its waves.</summary>
+	static List<IngameMovingObject> OnWater(List<IngameMovingObject> objects)
+	{
+		foreach (var o in objects)
+		{
+			o.transform.localPosition = new Vector3(0, Water.Height, 0);
+			o.isAffectedByWaveHeight = true;
+			o.isAffectedByWaveAngle = true;
+		}
+		return objects;
 	}
 
 	static void Pool(ObjectPool pool)

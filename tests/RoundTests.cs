@@ -96,23 +96,49 @@ public class RoundTests
 		return Frog.transform.position.x - x;
 	}
 
-	[Fact]
-	public void MinesBeachBallsAndBubblesLaunchTheFallingFrog()
+	/// <summary>The upgrades that carry the frog far when the player taps on the water.</summary>
+	static void FarFlyer(User me)
 	{
-		using var p = Veteran();
-		p.Run("press btn_start", "wait 1");
-		var theme = Gamelogic.GameMode.GetCurrentTheme();
-		foreach (var helper in new[] { theme.OnWaterHelperIngameObjectList_mines[0], theme.OnWaterHelperIngameObjectList_others[0], theme.OnWaterHelperIngameObjectList_bubbles[0] })
+		foreach (var type in new[] { Upgrade.Type.KickPower, Upgrade.Type.AirDrag, Upgrade.Type.WaterFriction, Upgrade.Type.ExtraEnergyAfterPerfects })
 		{
-			FallBelow(p, 0);
+			me.saveData.SaveUpgrade(type, me.upgrades[type].MaxLevel);
+		}
+	}
+
+	/// <summary>Flies on, tapping (Space) each time the frog comes down to the water, until done (or the time runs out).</summary>
+	static bool Skim(Play p, Func<bool> done, float seconds = 60)
+	{
+		float last = 0;
+		for (int i = 0; i < seconds * 30 && !done(); i++)
+		{
+			float water = Gamelogic.GameMode.GetCurrentTheme().DynamicWater.transform.position.y + Water.Height + 30, y = Frog.transform.position.y;
+			if (y <= water && last > water) p.Run("key space"); else p.Host.RunFrames(1);
+			last = y;
+		}
+		return done();
+	}
+
+	[Fact]
+	public void BeachBallsTheWorldSpawnsOnTheWaterMinesAndBubblesLaunchTheFrog()
+	{
+		using var p = Veteran(FarFlyer);
+		p.Run("press btn_start");
+		Assert.True(Skim(p, () => PlayerPrefs.GetInt("FS_userparam_gc_jump_on_ball", 0) == 1));
+		float y = Frog.transform.position.y;
+		p.Host.RunFrames(3);
+		Assert.True(Frog.transform.position.y > y);
+		var theme = Gamelogic.GameMode.GetCurrentTheme();
+		// they ride the water: each is put where the falling frog comes down to it
+		foreach (var helper in new[] { theme.OnWaterHelperIngameObjectList_mines[0], theme.OnWaterHelperIngameObjectList_bubbles[0] })
+		{
+			FallBelow(p, theme.DynamicWater.transform.position.y + Water.Height + 50);
 			Place(helper);
 			p.Host.RunFrames(1);
-			float y = Frog.transform.position.y;
+			y = Frog.transform.position.y;
 			p.Host.RunFrames(3);
 			Assert.True(Frog.transform.position.y > y, helper.name);
 		}
 		Assert.Equal(GameMode.State.Fly, Gamelogic.GameMode.state);
-		Assert.Equal(1, PlayerPrefs.GetInt("FS_userparam_gc_jump_on_ball", 0));
 	}
 
 	[Fact]
@@ -195,23 +221,18 @@ public class RoundTests
 		Assert.True(Frog.transform.position.y > y + 100);
 	}
 
-	/// <summary>Kicks, keeps the frog flying fast on a chain of mines past the world change, and waits for it.</summary>
+	/// <summary>Kicks, flies on with taps on the water past the world change, and waits for it.</summary>
 	static void FlyToTheVolcano(Play p)
 	{
-		p.Run("press btn_start", "wait 1");
-		var mines = Gamelogic.GameMode.GetCurrentTheme().OnWaterHelperIngameObjectList_mines;
-		for (int i = 0; i < 200 && Frog.GetDistance() < GameMode.THEME_CHANGE_DISTANCE; i++)
-		{
-			Place(mines[i % 2]);
-			p.Host.RunFrames(15);
-		}
+		p.Run("press btn_start");
+		Assert.True(Skim(p, () => Gamelogic.GameMode.GetCurrentTheme().Type == IngameTheme.eIngameThemeType.vulkhan, 120));
 		p.Run("wait 3");
 	}
 
 	[Fact]
 	public void FarInFlightTheWorldChangesToTheVolcanoWhoseLavaBurns()
 	{
-		using var p = Veteran();
+		using var p = Veteran(FarFlyer);
 		FlyToTheVolcano(p);
 		Assert.Equal(IngameTheme.eIngameThemeType.vulkhan, Gamelogic.GameMode.GetCurrentTheme().Type);
 		Assert.Single(Engine.SceneObjects<IngameTheme>());
@@ -225,12 +246,15 @@ public class RoundTests
 	[Fact]
 	public void ATreasureChestFoundInFlightShowsItsItemWhichIsSaved()
 	{
-		using var p = Veteran();
-		p.Run("press btn_start", "wait 1");
-		Place(Gamelogic.GameMode.GetCurrentTheme().OnWaterCollectionIngameObjectList[0]);
-		p.Run("wait 4");
+		// a best distance over 300 m starts a collection run: the world spawns chests on the water
+		using var p = Veteran(me =>
+		{
+			FarFlyer(me);
+			me.saveData.BestDistance = 301;
+		});
+		p.Run("press btn_start");
 		var item = Gamelogic.GameMode.hud.spr_collection_item;
-		Assert.True(item.activeInHierarchy && item.renderer.enabled);
+		Assert.True(Skim(p, () => item.activeInHierarchy && item.renderer.enabled));
 		Assert.StartsWith("collection_", item.renderer.material.mainTexture.name);
 		WaitFor(p);
 		p.Restart();
@@ -303,7 +327,11 @@ public class RoundTests
 	[Fact]
 	public void WithLavaResistTheFrogBouncesOffTheLavaAndNoHelpIsShown()
 	{
-		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.LavaResist, 1));
+		using var p = Veteran(me =>
+		{
+			FarFlyer(me);
+			me.saveData.SaveUpgrade(Upgrade.Type.LavaResist, 1);
+		});
 		FlyToTheVolcano(p);
 		var lava = Gamelogic.GameMode.GetCurrentTheme().DynamicWater.transform.position.y + Water.Height;
 		bool bounced = false;
