@@ -385,17 +385,13 @@ public class GameMode : MonoBehaviour
 		// in the volcano world the frog sinks in lava
 		result.firstLavaJumped = theme.Type == IngameTheme.eIngameThemeType.vulkhan && !save.IsLavaReached;
 		
-		// one coin per unit of each figure; the rank's mission progress gives up to 100 more
+		// one coin per unit of each figure; rank N adds N % of those coins, as the rank-up popup promises
 		result.distance_cash = (int)result.frog_distance;
 		result.height_cash = (int)result.frog_height;
 		result.speed_cash = (int)result.frog_speed;
 		result.stars_cash = stars;
-		Rank rank = Gamelogic.Me.missions.GetCurrentRankInfo();
-		if (rank != null)
-		{
-			result.levelPercent = (rank.mission1.GetProgress() + rank.mission2.GetProgress()) / 2;
-		}
-		result.level_cash = (int)(result.levelPercent * 100 + .5f);
+		result.levelPercent = Gamelogic.Me.missions.rank / 100f;
+		result.level_cash = (int)((result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash) * result.levelPercent + .5f);
 		result.cash = result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash + result.level_cash;
 		
 		save.BestDistance = Mathf.Max(save.BestDistance, result.frog_distance);

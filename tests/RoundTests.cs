@@ -301,6 +301,7 @@ public class RoundTests
 			me.saveData.BestHeight = 50;
 			me.saveData.BestSpeed = 40;
 			me.saveData.MostStars = 30;
+			PlayerPrefs.SetInt("missionRank", 10);
 		});
 		p.Run("press btn_start");
 		WaitFor(p);
@@ -310,9 +311,12 @@ public class RoundTests
 		Assert.Equal(distance, Number(results, @"lbl_distance_cash: \+(\d+)"));
 		Assert.Equal(speed, Number(results, @"lbl_speed_cash: \+(\d+)"));
 		Assert.Equal(stars, Number(results, @"lbl_stars_cash: \+(\d+)"));
-		Assert.InRange(level, 1, 100);
+		int coins = distance + Number(results, @"lbl_height_cash: \+(\d+)") + speed + stars;
+		// rank 10: a 10 % bonus
+		Assert.Contains("lbl_level: Rank bonus: 10%", results);
+		Assert.Equal((int)(coins * 0.1f + .5f), level);
 		int total = Number(results, @"lbl_cash: (\d+)");
-		Assert.Equal(distance + Number(results, @"lbl_height_cash: \+(\d+)") + speed + stars + level, total);
+		Assert.Equal(coins + level, total);
 		foreach (string best in new[] { "Best: 500 m", "Best: 50.0", "Best: 40", "Best: 30" })
 		{
 			Assert.Contains(best, results);
