@@ -215,21 +215,21 @@ public class GameHost
 			text.Append(' ').Append(popup.GetType().Name);
 		}
 		text.AppendLine();
-		foreach (var label in EZGUIInput.VisibleLabels())
+		foreach (var label in EZGUIInput.Visible<SpriteText>())
 		{
 			if (label.text.Length > 0)
 			{
 				text.AppendLine("label " + label.name + ": " + Flat(label.PlainText));
 			}
 		}
-		var buttons = EZGUIInput.VisibleButtons().Select(b => b.name).ToList();
+		var buttons = EZGUIInput.Visible<UIButton>().Select(b => b.name).ToList();
 		var seen = new Dictionary<string, int>();
 		foreach (var name in buttons)
 		{
 			seen[name] = seen.GetValueOrDefault(name) + 1;
 			text.AppendLine("button " + name + (buttons.Count(b => b == name) > 1 ? " " + seen[name] : ""));
 		}
-		foreach (var bar in EZGUIInput.VisibleBars())
+		foreach (var bar in EZGUIInput.Visible<UIProgressBar>())
 		{
 			text.AppendLine("bar " + bar.name + ": " + bar.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		}

@@ -33,24 +33,15 @@ public static class EZGUIInput
 		return Send(c, POINTER_INFO.INPUT_EVENT.TAP);
 	}
 
-	public static IEnumerable<SpriteText> VisibleLabels()
+	/// <summary>The labels, buttons or bars on active objects, in the scene's order.</summary>
+	public static IEnumerable<T> Visible<T>() where T : Component
 	{
-		return Engine.SceneObjects<SpriteText>().Where(l => l.gameObject.activeInHierarchy);
-	}
-
-	public static IEnumerable<UIButton> VisibleButtons()
-	{
-		return Engine.SceneObjects<UIButton>().Where(b => b.gameObject.activeInHierarchy);
-	}
-
-	public static IEnumerable<UIProgressBar> VisibleBars()
-	{
-		return Engine.SceneObjects<UIProgressBar>().Where(b => b.gameObject.activeInHierarchy);
+		return Engine.SceneObjects<T>().Where(c => c.gameObject.activeInHierarchy);
 	}
 
 	static UIControlBase Find(string name, int place)
 	{
-		if (place > 0) return VisibleButtons().Where(b => b.gameObject.name == name).ElementAtOrDefault(place - 1);
+		if (place > 0) return Visible<UIButton>().Where(b => b.gameObject.name == name).ElementAtOrDefault(place - 1);
 		return Engine.SceneObjects<UIControlBase>()
 			.Where(c => c.gameObject.name == name && c.gameObject.activeInHierarchy)
 			.OrderByDescending(c => c.order).FirstOrDefault();
