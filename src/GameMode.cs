@@ -288,7 +288,7 @@ public class GameMode : MonoBehaviour
 		}
 	}
 	
-	void StopBeep()
+	public void StopBeep()
 	{
 		if (laucherBeepSound != null)
 		{

@@ -185,7 +185,7 @@ public class MissionInfoGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Pays the skip price and completes mission n, saving the progress at once; with too little
-	/// cash the coin shop opens instead, as for the iceland theme.
+	/// cash the coin shop opens instead, as from the HUD's coin button.
 	/// </summary>
 	void SkipMission (int n)
 	{
@@ -200,9 +200,11 @@ public class MissionInfoGUI : MonoBehaviour
 			Gamelogic.GameMode.hud.UpdateCoins();
 			InitLabels();
 		}
-		else
+		else if (Gamelogic.GameMode.hud.IsInputEnabled)
 		{
+			HUD.isClearedMainMenu = false;
 			Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowIAP_Screen());
+			Gamelogic.GameMode.StopBeep();
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // The rules the screens rest on: rank-up, upgrade locks, iceland by rank, what a reset keeps, and
 // mistakes that cost nothing.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static ScreenTests;
@@ -116,6 +117,8 @@ public class ScreenRuleTests
 		Assert.Equal(new[] { "IAP_Screen" }, Play.Popups());
 		play.Run("press btn_continue", "wait 1");
 		Assert.True(Shown(play, "btn_skip1"));
+		Transform sounds = SoundManager.Instance.transform;
+		Assert.Single(Enumerable.Range(0, sounds.childCount), i => sounds.GetChild(i).name == "launcher_beeps");
 		Assert.False(Gamelogic.Me.missions.GetCurrentRankInfo().mission1.isCompleted());
 
 		Gamelogic.Me.saveData.Cash = User.ICELAND_THEME_VALUE - 1;
