@@ -113,6 +113,7 @@ public class GameMode : MonoBehaviour
 		frog.transform.position = Gamelogic.Instance.frogPrefab.transform.position;
 		frog.Init(theme);
 		frog.enabled = true;
+		frog.PlaySound(Frog.eFrogSoundType.before_throw);
 		
 		// HUD.Init may call ReInitTheme, so the theme must exist first
 		GUIBarLayer.Instance.ShowIngameGUI();
@@ -205,6 +206,7 @@ public class GameMode : MonoBehaviour
 		if (state == State.Throw)
 		{
 			StopBeep();
+			Gamelogic.Instance.Froggy.PlaySound(Frog.eFrogSoundType.after_throw);
 		}
 		
 		state = s;
@@ -220,6 +222,7 @@ public class GameMode : MonoBehaviour
 		case State.Sink:
 			// SecondChanceThrow shows it again
 			hud.btn_pause.gameObject.SetActive(false);
+			Gamelogic.Instance.Froggy.PlaySound(Frog.eFrogSoundType.fall_into_water);
 			StartCoroutine(EndRound());
 			break;
 		}
@@ -307,6 +310,7 @@ public class GameMode : MonoBehaviour
 		IngameTheme t = Gamelogic.Instance.CreateTheme(type);
 		t.enabled = true;
 		t.DynamicWater.enabled = true;
+		CursorEffects.Instance.SetTheme(type);
 		return t;
 	}
 	
@@ -321,7 +325,7 @@ public class GameMode : MonoBehaviour
 		theme = CreateTheme(type);
 		
 		Gamelogic.Instance.Froggy.ChangeTheme(theme);
-		theme.Restart(true);
+		StartCoroutine(theme.RestartDelayed(true));
 	}
 	
 	IEnumerator ChangeToVolcano()
@@ -331,6 +335,7 @@ public class GameMode : MonoBehaviour
 		Frog frog = Gamelogic.Instance.Froggy;
 		frog.OnThemeChangeStart();
 		theme.CreateThemeChangeExplosion(frog.transform.position);
+		ObjectPool.Instance.ThemeChangeMountain.transform.position = frog.transform.position;
 		
 		yield return new WaitForSeconds(THEME_CHANGE_TIME);
 		
@@ -343,8 +348,10 @@ public class GameMode : MonoBehaviour
 		// the reach_vulcan mission reads the current theme
 		theme = t;
 		frog.OnThemeChangeEnd();
+		PluginManager.Instance.ReportAchievement(eAchievement.reach_vulcan, 100);
 		
 		Destroy(old.gameObject);
+		ObjectPool.Instance.DeinitStartScene();
 	}
 	
 	#endregion
@@ -404,6 +411,11 @@ public class GameMode : MonoBehaviour
 		{
 			save.IsLavaReached = true;
 		}
+		
+		save.GameCenter_1000Stars += stars;
+		PluginManager.Instance.ReportScore(eLeaderboardId.distance, (int)save.BestDistance);
+		PluginManager.Instance.ReportScore(eLeaderboardId.playcount, save.JumpAttempts);
+		PluginManager.Instance.ReportAchievement(eAchievement.FS_1000stars, Mathf.Min(100f, save.GameCenter_1000Stars / 1000f * 100));
 		
 		Gamelogic.Me.missions.OnDayEnded();
 		Gamelogic.Me.SaveCollectionProgress();

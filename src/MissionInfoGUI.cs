@@ -60,7 +60,7 @@ public class MissionInfoGUI : MonoBehaviour
 	
 	void InitButtons ()
 	{
-		btn_mission_panel.SetInputDelegate(OnBtn_MissionPanel_Input);
+		if (!_inPopup) btn_mission_panel.SetInputDelegate(OnBtn_MissionPanel_Input);
 		btn_skip1.SetInputDelegate(OnBtn_Skip1_Input);
 		btn_skip2.SetInputDelegate(OnBtn_Skip2_Input);
 	}
@@ -114,6 +114,7 @@ public class MissionInfoGUI : MonoBehaviour
 		InitLabels();
 		isOpen = true;
 		transform.localPosition = new Vector3(transform.localPosition.x, hiddenY - PANEL_SLIDE, transform.localPosition.z);
+		SetDayCountVisible();
 	}
 	
 	public void Hide ()
@@ -122,6 +123,16 @@ public class MissionInfoGUI : MonoBehaviour
 		
 		isOpen = false;
 		transform.localPosition = new Vector3(transform.localPosition.x, hiddenY, transform.localPosition.z);
+		SetDayCountVisible();
+	}
+	
+	/// <summary>
+	/// The HUD's day label hides while its panel is open; after the throw the HUD hides both.
+	/// </summary>
+	void SetDayCountVisible ()
+	{
+		if (!_inPopup && gameObject.activeInHierarchy)
+			Gamelogic.GameMode.hud.SetDayCountVisible();
 	}
 	
 	public void SetDontHide (bool b)

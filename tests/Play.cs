@@ -9,18 +9,20 @@ public sealed class Play : IDisposable
 	public readonly string Folder = Path.Combine(Path.GetTempPath(), "frog-test-" + Guid.NewGuid().ToString("N"));
 	readonly bool online;
 	readonly int seed;
+	readonly float startSeconds;
 
 	public GameHost Host { get; private set; }
 
-	public Play(bool online = true, int seed = 1, float startSeconds = 2)
+	public Play(bool online = true, int seed = 1, float startSeconds = 3)
 	{
 		this.online = online;
 		this.seed = seed;
+		this.startSeconds = startSeconds;
 		Host = new GameHost(Folder, online, seed, startSeconds);
 	}
 
 	/// <summary>Starts the program again on the same saved progress.</summary>
-	public GameHost Restart() => Host = new GameHost(Folder, online, seed);
+	public GameHost Restart() => Host = new GameHost(Folder, online, seed, startSeconds);
 
 	/// <summary>Runs the commands in turn; returns the output of the last.</summary>
 	public string Run(params string[] commands) => commands.Aggregate("", (_, c) => Host.Run(c));

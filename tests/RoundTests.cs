@@ -19,10 +19,13 @@ public class RoundTests
 		return p;
 	}
 
-	/// <summary>Waits until the popup opens (or the time runs out).</summary>
+	/// <summary>Waits until the popup opens (or the time runs out), opening the mystery boxes collected on the way.</summary>
 	internal static void WaitFor(Play p, string popup = "EndGameGUI", int seconds = 60)
 	{
-		p.Until(() => Play.Popups().Contains(popup), seconds);
+		while (p.Until(() => Play.Popups().Contains(popup) || Play.Popups().Contains("MysteryBoxGUI"), seconds) && !Play.Popups().Contains(popup))
+		{
+			p.Run("press btn_base_icon", "press btn_ok");
+		}
 		Assert.Contains(popup, Play.Popups());
 	}
 
@@ -251,7 +254,7 @@ public class RoundTests
 		{
 			FarFlyer(me);
 			me.saveData.BestDistance = 301;
-		});
+		}, seed: 14); // a flight whose taps bring the frog down onto the chest
 		p.Run("press btn_start");
 		var item = Gamelogic.GameMode.hud.spr_collection_item;
 		Assert.True(Skim(p, () => item.activeInHierarchy && item.renderer.enabled));

@@ -8,7 +8,7 @@ public class StartTests
 		using var play = new Play(startSeconds: 0);
 		play.Host.RunFrames(1);
 		Assert.Equal(new[] { "IngameLoading" }, Play.Popups());
-		play.Host.Wait(2);
+		play.Host.Wait(3);
 		Assert.Empty(Play.Popups());
 		string screen = play.Screen();
 		foreach (string shown in new[] { "label lbl_coins: 0", "label lbl_daycount: Best: 0 m / Day 1", "label lbl_rank: Rank 1", "label lbl_mission1: ",
