@@ -397,9 +397,10 @@ public class GameMode : MonoBehaviour
 		result.height_cash = (int)result.frog_height;
 		result.speed_cash = (int)result.frog_speed;
 		result.stars_cash = stars;
+		int figures_cash = result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash;
 		result.levelPercent = Gamelogic.Me.missions.rank / 100f;
-		result.level_cash = (int)((result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash) * result.levelPercent + .5f);
-		result.cash = result.distance_cash + result.height_cash + result.speed_cash + result.stars_cash + result.level_cash;
+		result.level_cash = (int)(figures_cash * result.levelPercent + .5f);
+		result.cash = figures_cash + result.level_cash;
 		
 		save.BestDistance = Mathf.Max(save.BestDistance, result.frog_distance);
 		save.BestHeight = Mathf.Max(save.BestHeight, result.frog_height);
