@@ -1156,7 +1156,7 @@ public class Frog : MonoBehaviour
 				// rotate the frog
 				float angle = SignedAngle(savedVelocity, velocity);
 				float angle2 = SignedAngle(velocity, Vector3.right);
-				transform.rotation = Quaternion.Euler(0,0,angle2 + angle);
+				transform.rotation = Quaternion.Euler(0,0,(angle2 + angle) * Mathf.Rad2Deg);
 				
 				airTime += Time.deltaTime;
 				
@@ -2908,6 +2908,7 @@ public class Frog : MonoBehaviour
 		{
 			Destroy(visual_ragdoll.gameObject);
 		}
+		visual_ragdoll = null;
 	}
 	
 	/// <summary>

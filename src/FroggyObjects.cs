@@ -242,19 +242,18 @@ public class FroggyPlayer : MonoBehaviour
 
 
 				SpritePlaneScript psp = GetPlaneByBoneID(triad.BoneId);
-
-				Skeleton.Bone bone = skeleton.GetBone(psp.boneId);
 					
 				if (psp != null) {
+					Skeleton.Bone bone = skeleton.GetBone(psp.boneId);
 					psp.gameObject.active = true;
 					bone.active = true;
 
 					Tg_Sprite spr = psp.GetSprite();
 					if (spr == null || spr.spriteData.Id != triad.SpriteId) {
 						psp.SetSprite(new Tg_Sprite(triad.SpriteId, isFlipped));
+					} else {
+						psp.GetSprite().SetFlipped(isFlipped);
 					}
-				} else {
-					psp.GetSprite().SetFlipped(isFlipped);
 				}
 
 			}

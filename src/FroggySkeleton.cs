@@ -213,9 +213,9 @@ public class FroggySkeleton : MonoBehaviour {
 			// Reads dataState.Id, so a null state throws here.
 			if (triad.StateId == dataState.Id) {
 				BoneSprite bs = GetBoneSpriteByBoneID(triad.BoneId);
-				Skeleton.Bone bone = skeleton.GetBone(bs.boneID);
 				
 				if (bs != null) {
+					Skeleton.Bone bone = skeleton.GetBone(bs.boneID);
 					bs.gameObject.active = true;
 					bone.active = true;
 					

@@ -458,15 +458,13 @@ public class HUD : MonoBehaviour {
     /// hide all children.
     /// </summary>
     public void ShowWooHooFeedback(int n) {
+        switch(n) {
+            case 0: SoundManager.Instance.Play(SoundManager.SoundClips.word_nice, 1); break;
+            case 1: SoundManager.Instance.Play(SoundManager.SoundClips.word_awesome, 1); break;
+            case 2: SoundManager.Instance.Play(SoundManager.SoundClips.word_whooo, 1); break;
+            case 3: SoundManager.Instance.Play(SoundManager.SoundClips.word_amazing, 1); break;
+        }
         for (int i = 0; i < wooHooFeedbacks.Count; i++) {
-            // The sound switch sits inside the loop, so a valid n plays its clip once per child,
-            // e.g. four children give four plays of the same clip.
-            switch(n) {
-                case 0: SoundManager.Instance.Play(SoundManager.SoundClips.word_nice, 1); break;
-                case 1: SoundManager.Instance.Play(SoundManager.SoundClips.word_awesome, 1); break;
-                case 2: SoundManager.Instance.Play(SoundManager.SoundClips.word_whooo, 1); break;
-                case 3: SoundManager.Instance.Play(SoundManager.SoundClips.word_amazing, 1); break;
-            }
             wooHooFeedbacks[i].gameObject.SetActive(i == n);
         }
         // A non-negative n schedules an automatic hide two seconds later, which Update checks; -1
@@ -533,6 +531,9 @@ public class HUD : MonoBehaviour {
             visible = IsFlyingComponentsVisible && Gamelogic.Me.upgrades[Upgrade.Type.Jetpack].Level > 0;
             if (btn_jetpack_nuclear.gameObject.active != visible) {
                 btn_jetpack_nuclear.gameObject.SetActive(visible);
+            }
+            if (btn_jetpack.gameObject.active) {
+                btn_jetpack.gameObject.SetActive(false);
             }
         }
     }
@@ -935,9 +936,10 @@ public class HUD : MonoBehaviour {
         public CollectionItem ci;
         public GameObject go;
     }
+    GameObject collectibleChest;
     private IEnumerator AnimateCollectible(FC param) {
         var collectible = param.ci;
-        var chest = param.go;
+        var chest = collectibleChest = param.go;
         
         spr_collection_item.SetActive(true);
         spr_collection_item.renderer.enabled = false;
@@ -1025,6 +1027,7 @@ public class HUD : MonoBehaviour {
 
     public void HideCollectible() {
         StopCoroutine("AnimateCollectible");
+        if (collectibleChest != null) Destroy(collectibleChest);
         spr_collection_item.SetActive(false);
     }
 

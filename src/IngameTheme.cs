@@ -728,7 +728,7 @@ public class IngameTheme : GUIBar
 				lastStarPos = froggyPos;
 				
 				var golden = (Gamelogic.Me.upgrades[Upgrade.Type.StarBoost].Level > 0 &&
-				              UnityEngine.Random.value < 0.1f - Mathf.Max(dist/50000, 0.05f));
+				              UnityEngine.Random.value < 0.1f - Mathf.Min(dist/50000, 0.05f));
 				IngameMovingObject s = GetRandomNotVisibleObject(golden ? ObjectPool.Instance.StarGoldList : ObjectPool.Instance.StarList);
 				if ( s != null )
 				{

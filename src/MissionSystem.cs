@@ -281,11 +281,12 @@ public class MissionSystem
             ranks[r].mission2.OnEvent(ranks[r].mission2.param1, 2);
         }
 
-        // Only mission2 is checked here; while a height-line mission is unfinished, the guide
+        // The other mission is checked here; while a height-line mission is unfinished, the guide
         // lines must stay visible.
-        if (ranks[r].mission2.type == eType.fly_above_duration || ranks[r].mission2.type == eType.fly_below_duration || ranks[r].mission2.type == eType.fly_between_duration)
+        Mission other = n == 1 ? ranks[r].mission2 : ranks[r].mission1;
+        if (other.type == eType.fly_above_duration || other.type == eType.fly_below_duration || other.type == eType.fly_between_duration)
         {
-            if (!ranks[r].mission2.isCompleted()) return;
+            if (!other.isCompleted()) return;
         }
 
         Gamelogic.GameMode.heightLinesType = 0;

@@ -10,9 +10,8 @@ public class Timer
         this.id = NEXT_ID++;
         this.duration = duration;
         this.realtime = realtime;
-        // Both constructors time from Time.time, which pauses with timeScale; the realtime flag is
-        // stored but not read.
-        this.startTime = Time.time;
+        // A realtime timer runs on real time, so it keeps running while timeScale is 0.
+        this.startTime = Now();
         this.OnTick = null;
         this.maxTicks = 0;
     }
@@ -22,7 +21,7 @@ public class Timer
         this.id = NEXT_ID++;
         this.duration = duration; 
         this.realtime = realtime;
-        this.startTime = Time.time;
+        this.startTime = Now();
         this.maxTicks = maxticks;
         this.OnTick = OnTick;
     }
@@ -38,12 +37,17 @@ public class Timer
     private int maxTicks;
     private int ticks;
 
+    private float Now()
+    {
+        return realtime ? Time.realtimeSinceStartup : Time.time;
+    }
+
     public bool IsTick()
     {
         if (!this.HasMoreTicks())
             return false;
 
-        float now = Time.time;
+        float now = Now();
         // After a tick the start moves to now, so late frames push later ticks back rather than
         // catching up.
         if (now >= this.startTime + this.duration)
@@ -60,7 +64,7 @@ public class Timer
 
     public float GetRemainingTime()
     {
-        float now = Time.time;
+        float now = Now();
 
         if (now >= this.startTime + this.duration)
         {
@@ -96,17 +100,19 @@ public class TimerManager : MonoBehaviour
     void Update()
     {
         // A timer is removed only after its final tick; i-- keeps the next timer from being
-        // skipped after RemoveAt.
+        // skipped after the removal. The tick may remove timers itself, so the timer is removed by
+        // reference.
         for (int i = 0; i < timers.Count; i++)
         {
-            if (timers[i].IsTick())
+            Timer timer = timers[i];
+            if (timer.IsTick())
             {
-                if (timers[i].OnTick != null)
-                    timers[i].OnTick();
+                if (timer.OnTick != null)
+                    timer.OnTick();
 
-                if (!timers[i].HasMoreTicks())
+                if (!timer.HasMoreTicks())
                 {
-                    timers.RemoveAt(i);
+                    timers.Remove(timer);
                     i--;
                 }
             }

@@ -34,9 +34,8 @@ public class TutorialSystem
 
     public IEnumerator ShowTutorial(eType type)
     {
-        // Another tutorial being current only delays this one by a single yield; it then continues
-        // and replaces it.
-        if (actualTutorial != null)
+        // Another tutorial being current delays this one until it has finished.
+        while (actualTutorial != null)
         {
             yield return 1;
         }
@@ -52,9 +51,9 @@ public class TutorialSystem
             Gamelogic.GameMode.Mute(true);
             yield return Gamelogic.Instance.StartCoroutine(GUIPopUpLayer.Instance.ShowTutorialGUI(actualTutorial));
             Gamelogic.GameMode.Mute(false);
-            
-            DestroyActualTutorial();
         }
+
+        DestroyActualTutorial();
     }
 
     public void DestroyActualTutorial()

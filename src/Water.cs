@@ -189,27 +189,27 @@ public class Water : MonoBehaviour
 
             if (isFirstDraw)
             {
-                tri[i*6] = i * 4;
-                tri[i*6 + 1] = i * 4 + 1;
-                tri[i*6 + 2] = i * 4 + 2;
-                tri[i*6 + 3] = i * 4;
-                tri[i*6 + 4] = i * 4 + 2;
-                tri[i*6 + 5] = i * 4 + 3;
+                tri[(i-1)*6] = (i-1) * 4;
+                tri[(i-1)*6 + 1] = (i-1) * 4 + 1;
+                tri[(i-1)*6 + 2] = (i-1) * 4 + 2;
+                tri[(i-1)*6 + 3] = (i-1) * 4;
+                tri[(i-1)*6 + 4] = (i-1) * 4 + 2;
+                tri[(i-1)*6 + 5] = (i-1) * 4 + 3;
 
-                normals[i * 4] = normals[i * 4 + 1] = normals[i * 4 + 2] = normals[i * 4 + 3] = Vector3.back;
+                normals[(i-1) * 4] = normals[(i-1) * 4 + 1] = normals[(i-1) * 4 + 2] = normals[(i-1) * 4 + 3] = Vector3.back;
 
-                uv[i * 4] = new Vector2(uv_x1+uv_offset, height_fraction);
-                uv[i * 4 + 1] = new Vector2(uv_x2+uv_offset, height_fraction);
-                uv[i * 4 + 2] = new Vector2(uv_x2+uv_offset, 0);
-                uv[i * 4 + 3] = new Vector2(uv_x1+uv_offset, 0);
+                uv[(i-1) * 4] = new Vector2(uv_x1+uv_offset, height_fraction);
+                uv[(i-1) * 4 + 1] = new Vector2(uv_x2+uv_offset, height_fraction);
+                uv[(i-1) * 4 + 2] = new Vector2(uv_x2+uv_offset, 0);
+                uv[(i-1) * 4 + 3] = new Vector2(uv_x1+uv_offset, 0);
             }
             else
             {
                 // Later frames rewrite only x; the v values from the first draw stay.
-                uv[i * 4].x = uv_x1+uv_offset;
-                uv[i * 4 + 1].x = uv_x2+uv_offset;
-                uv[i * 4 + 2].x = uv_x2+uv_offset;
-                uv[i * 4 + 3].x = uv_x1+uv_offset;
+                uv[(i-1) * 4].x = uv_x1+uv_offset;
+                uv[(i-1) * 4 + 1].x = uv_x2+uv_offset;
+                uv[(i-1) * 4 + 2].x = uv_x2+uv_offset;
+                uv[(i-1) * 4 + 3].x = uv_x1+uv_offset;
             }
 
         }

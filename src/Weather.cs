@@ -40,10 +40,7 @@ public class Weather : MonoBehaviour {
 		float weatherF = 0;
 		if(weather < 0.25f) {
 			weatherF = 0;
-		}
-		// The chain below always replaces the value set for weather under 0.25, so any weather
-		// below 0.4 gives 0.1.
-		if(weather < 0.4f) {
+		} else if(weather < 0.4f) {
 			weatherF = 0.1f;
 		} else if(weather < 0.65f) {
 			weatherF = 0.3f;

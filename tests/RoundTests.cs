@@ -45,6 +45,9 @@ public class RoundTests
 		Assert.Contains("Day 1", p.Screen());
 		p.Run("press btn_start", "wait 3");
 		Assert.Contains("Tap to bounce!", p.Screen());
+		// the water's leftmost quad is drawn from the four vertices written for it
+		var water = Gamelogic.GameMode.GetCurrentTheme().DynamicWater.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, water.triangles.Take(6));
 		p.Run("press btn_bgr");
 		WaitFor(p);
 		string results = p.Screen();
