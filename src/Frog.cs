@@ -747,8 +747,9 @@ public class Frog : MonoBehaviour
 		
 		case GameMode.State.Surf:
 		{
-			// In Surf and Seagull, taps less than 0.2s apart are dropped.
-			if( Time.time - lastTapTime < 0.2f )
+			// In Surf and Seagull, taps less than 0.2s apart are dropped; with play stopped (time
+			// scale 0, as the surf help waits for a tap) the clock stands still, so none is.
+			if( Time.timeScale > 0 && Time.time - lastTapTime < 0.2f )
 			{
 				break;
 			}
@@ -2279,7 +2280,8 @@ public class Frog : MonoBehaviour
 			
 			Gamelogic.Me.missions.OnMissionEvent(MissionSystem.eType.pickup_stars, 1);
 			
-			Gamelogic.GameMode.OnStarCollected();
+			// A star in the magnet was counted when the magnet caught it.
+			if( !imo.isInMagnet ) Gamelogic.GameMode.OnStarCollected();
 			// The star types must come from an IngameMovingObject, because imo is used without a
 			// null check.
 			imo.Die();
@@ -2292,7 +2294,7 @@ public class Frog : MonoBehaviour
 			
 			Gamelogic.Me.missions.OnMissionEvent(MissionSystem.eType.pickup_redstars, 1);
 			
-			Gamelogic.GameMode.OnStarCollected();
+			if( !imo.isInMagnet ) Gamelogic.GameMode.OnStarCollected();
 			imo.Die();
 			
 			jetpackFuel = Mathf.Min(jetpackFuel + Gamelogic.Me.upgrades[Upgrade.Type.StarBoost].Value, jetpackCapacity);
@@ -2522,7 +2524,7 @@ public class Frog : MonoBehaviour
 					// A bird hit with no shield loses the smaller of 15% or 300 on x, and 10% or
 					// 200 on y toward 0.
 					velocity.x = Mathf.Max(velocity.x * 0.85f, velocity.x - 300);
-					velocity.y = Mathf.Max(velocity.y * 0.9f, velocity.y - Mathf.Sign(velocity.y) * 200);
+					velocity.y -= Mathf.Sign(velocity.y) * Mathf.Min(Mathf.Abs(velocity.y) * 0.1f, 200);
 					
 					if( visual_ragdoll != null )
 					{
@@ -2842,6 +2844,8 @@ public class Frog : MonoBehaviour
 			magnetSound.Stop();
 		}
 		
+		// Before the ragdoll is hidden, as stopping the jetpack effects rebuilds it.
+		EnableJetpackEffects(0);
 		seagull.gameObject.SetActive(true);
 		
 		if( visual_ragdoll != null )
@@ -2861,7 +2865,6 @@ public class Frog : MonoBehaviour
 		velocity.x = 1200;
 		velocity.y = 200;
 		
-		EnableJetpackEffects(0);
 		ObjectPool.Instance.CleanupAllVehicles();
 		ObjectPool.Instance.CleanupAllBirds();
 		EnableFxTrail(true);

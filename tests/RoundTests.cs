@@ -165,10 +165,14 @@ public class RoundTests
 		// out of reach of a hit, in reach of the magnet
 		var star = pool.StarList[0];
 		Place(star, 150, 100);
+		var stars = typeof(GameMode).GetField("stars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		int count = (int)stars.GetValue(Gamelogic.GameMode);
 		p.Host.RunFrames(2);
 		Assert.True(star.isInMagnet);
 		p.Host.RunFrames(30);
 		Assert.False(star.isVisible);
+		// counted once, when the magnet caught it
+		Assert.Equal(count + 1, (int)stars.GetValue(Gamelogic.GameMode));
 		Place(pool.StarGoldList[0]);
 		p.Host.RunFrames(10);
 		Assert.True(bar.Value > fuel);
@@ -190,6 +194,13 @@ public class RoundTests
 		p.Host.RunFrames(1);
 		Assert.True(Progress(p) < shielded * 0.9f);
 		Assert.Equal(2, PlayerPrefs.GetInt("FS_userparam_gc_kill_birds", 0));
+		// just past the top of its arc, a bird slows the frog's fall and does not turn it upward
+		FallBelow(p, float.MaxValue);
+		Place(birds[2]);
+		p.Host.RunFrames(1);
+		float y = Frog.transform.position.y;
+		p.Host.RunFrames(1);
+		Assert.True(Frog.transform.position.y < y);
 	}
 
 	[Fact]
@@ -225,6 +236,21 @@ public class RoundTests
 		float y = Frog.transform.position.y;
 		p.Run("hold space", "wait 0.5", "release space");
 		Assert.True(Frog.transform.position.y > y + 100);
+	}
+
+	[Fact]
+	public void TheSurfHelpThatStopsPlayEndsAtATapRightAfterAnother()
+	{
+		using var p = Veteran(me => me.saveData.SaveUpgrade(Upgrade.Type.Vehicle, 1), seed: 3);
+		p.Run("press btn_start", "wait 1");
+		Place(ObjectPool.Instance.VehicleList[0]);
+		p.Run("key space");
+		Place(Gamelogic.GameMode.GetCurrentTheme().OnWaterEnemyIngameObjectList[0], 300);
+		p.Host.RunFrames(3);
+		Assert.Equal(GameMode.State.Surf, Gamelogic.GameMode.state);
+		Assert.Equal(0, Time.timeScale);
+		p.Run("key space");
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	/// <summary>Kicks, flies on with taps on the water past the world change, and waits for it.</summary>
