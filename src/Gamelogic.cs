@@ -55,7 +55,7 @@ public class Gamelogic : MonoBehaviour
 		
 		PluginManager.Instance.Init();
 		
-		PluginManager.OnPurchaseSuccess += OnPurchaseSuccess2;
+		PluginManager.OnPurchaseSuccess += OnPurchaseSuccess;
 		PluginManager.OnPurchaseFailed += OnPurchaseFailed;
 		PluginManager.OnAdEarned += OnAdSuccess;
 		
@@ -86,7 +86,7 @@ public class Gamelogic : MonoBehaviour
 		}
 	}
 	
-	public void OnPurchaseSuccess2(eIAP_Item item)
+	public void OnPurchaseSuccess(eIAP_Item item)
 	{
 		
 		if (GUIPopUpLayer.Instance.GetTopPopup() != null && GUIPopUpLayer.Instance.GetTopPopup() is IAP_ScreenLoading)
