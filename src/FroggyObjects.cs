@@ -73,7 +73,7 @@ public class FroggyObjectDataState
 public class FroggyPlayer : MonoBehaviour
 {	
 	private List<FroggyObjectTriad> triads = new List<FroggyObjectTriad>();
-	private ListedDictionary7 dataStates = new ListedDictionary7();
+	private DataStateDictionary dataStates = new DataStateDictionary();
 	
 	private SkeletonData skeletonData;
 	private Skeleton skeleton;

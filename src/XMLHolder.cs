@@ -10,5 +10,5 @@ public class XMLHolder : MonoBehaviour
 	public SkeletonData skeletonData = new SkeletonData();
 	public ListedDictionary<string, TextureAtlas> atlases = new ListedDictionary<string, TextureAtlas>();
 	public List<FroggyObjectTriad> triads = new List<FroggyObjectTriad>();
-	public ListedDictionary7 dataStates = new ListedDictionary7();
+	public DataStateDictionary dataStates = new DataStateDictionary();
 }

@@ -4,6 +4,6 @@ using System;
 /// The frog's data states by name.
 /// </summary>
 [Serializable]
-public class ListedDictionary7 : ListedDictionary<string, FroggyObjectDataState>
+public class DataStateDictionary : ListedDictionary<string, FroggyObjectDataState>
 {
 }
