@@ -1,4 +1,4 @@
-// Jobs 2-9 of the design's list: a round and what happens in flight, through the player's input.
+// A round and what happens in flight, through the player's input.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

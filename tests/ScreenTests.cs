@@ -1,4 +1,4 @@
-// Jobs 10-27: missions, shops, worlds, pause, options, collection, more games, Back key, tutorials,
+// Missions, shops, worlds, pause, options, collection, more games, Back key, tutorials,
 // day counter, restart and skipping a mission, driven through the host as a player would.
 using System;
 using System.IO;
