@@ -5,9 +5,9 @@ using UnityEngine;
 /// <summary>
 /// Asset lookup callbacks, so the sprite packer can work without direct editor calls.
 /// </summary>
-public delegate string GUIDFromPathDelegate( string guid );
+public delegate string GUIDFromPathDelegate( string path );
 
-public delegate string PathFromGUIDDelegate( string path );
+public delegate string PathFromGUIDDelegate( string guid );
 
 public delegate UnityEngine.Object LoadAssetDelegate( string path, Type type );
 
