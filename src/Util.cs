@@ -37,7 +37,7 @@ public class Util
     public static Vector3 GetWorldPos(Vector3 pos)
     {
         Vector2 p = new Vector2(pos.x, pos.y);
-        p = p / (float)Screen.height * 768.0f;
+        p = p / Screen.height * 768.0f;
         return new Vector3(p.x, p.y, pos.z);
     }
 
@@ -48,7 +48,7 @@ public class Util
 
     public static float GetWorldPos(float pos)
     {
-        return pos  / (float)Screen.height * 768.0f;
+        return pos  / Screen.height * 768.0f;
     }
 
     /// <summary>
