@@ -89,7 +89,7 @@ public class GameHost
 	}
 
 	/// <summary>Unity's trigger contacts for the frog, which the engine stand-in moves without physics: the water
-	/// (or lava) fills the world below its surface, an ice wall is a band as wide as its hit radius, a seagull tutorial trigger one SeagullTriggerWidth wide, any other
+	/// (or lava) fills the world below its surface, an ice wall is a band reaching its hit radius to either side, a seagull tutorial trigger one SeagullTriggerWidth wide, any other
 	/// collider a circle in the screen plane (the frog flies in front of the world). Entering sends OnTriggerEnter, staying OnTriggerStay.</summary>
 	void Contacts()
 	{
