@@ -1685,14 +1685,14 @@ public class Frog : MonoBehaviour
 			DestroyRagdoll();
 			CreateRagdoll();
 
-			StartCoroutine(delayedRagdollCucc());
+			StartCoroutine(delayedRagdollSetup());
 		}
 	}
 	
 	/// <summary>
-	/// delayedRagdollCucc();
+	/// delayedRagdollSetup();
 	/// </summary>
-	private IEnumerator delayedRagdollCucc()
+	private IEnumerator delayedRagdollSetup()
 	{
 		// Waits one frame so the new ragdoll's rigidbodies exist before it is given a spin.
 		yield return 0;
