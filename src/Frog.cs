@@ -2798,7 +2798,7 @@ public class Frog : MonoBehaviour
 			break;
 		}
 		
-		float o_phys_ts = Time.fixedDeltaTime;
+		float savedFixedDeltaTime = Time.fixedDeltaTime;
 		
 		// Play is slowed during the start popup, and the physics step is restored afterward. If
 		// the coroutine stops before that, timeScale stays at 0.1.
@@ -2825,7 +2825,7 @@ public class Frog : MonoBehaviour
 			
 		isSeagulTutorialHitted = false;
 		
-		Time.fixedDeltaTime = o_phys_ts;
+		Time.fixedDeltaTime = savedFixedDeltaTime;
 		Time.timeScale = 1;
 		
 		if( isMutedBeforeVehicleStart == false )
