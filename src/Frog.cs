@@ -2981,13 +2981,13 @@ public class Frog : MonoBehaviour
 		
 		// Big fly, splash and perfect sounds play only with probability Config.vFrogSoundPercent.
 		// The others always play.
-		bool succ = Random.Range(0.0f, 1.0f) < Config.vFrogSoundPercent;
+		bool chancePassed = Random.Range(0.0f, 1.0f) < Config.vFrogSoundPercent;
 		
 		switch(type)
 		{
 		case eFrogSoundType.big_fly:
 		{
-			if( succ )
+			if( chancePassed )
 			{
 				SoundManager.SoundClips r = big_fly_sound_clips[Random.Range(0, big_fly_sound_clips.Count)];
 				actualFrogSound = SoundManager.Instance.Play(r);
@@ -3011,7 +3011,7 @@ public class Frog : MonoBehaviour
 		
 		case eFrogSoundType.splash:
 		{
-			if( succ )
+			if( chancePassed )
 			{
 				SoundManager.SoundClips r = splash_sound_clips[Random.Range(0, splash_sound_clips.Count)];
 				actualFrogSound = SoundManager.Instance.Play(r);
@@ -3021,7 +3021,7 @@ public class Frog : MonoBehaviour
 		
 		case eFrogSoundType.perfect_jump:
 		{
-			if( succ )
+			if( chancePassed )
 			{
 				SoundManager.SoundClips r = perfect_jump_sound_clips[Random.Range(0, perfect_jump_sound_clips.Count)];
 				actualFrogSound = SoundManager.Instance.Play(r);
