@@ -662,7 +662,7 @@ public class Frog : MonoBehaviour
 			else
 			{
                 // Progress is a percent. Example: 40 attempts gives 40 for the 100 achievement.
-                PluginManager.Instance.ReportAchievement(eAchievement.FS_PLAY100, ((float)jumpAttempts / 100.0f) * 100);
+                PluginManager.Instance.ReportAchievement(eAchievement.FS_PLAY100, (jumpAttempts / 100.0f) * 100);
             }
 			
 			// play 250x jumps achievement
@@ -672,7 +672,7 @@ public class Frog : MonoBehaviour
             }
 			else
 			{
-                PluginManager.Instance.ReportAchievement(eAchievement.FS_PLAY250, ((float)jumpAttempts / 250.0f) * 100);
+                PluginManager.Instance.ReportAchievement(eAchievement.FS_PLAY250, (jumpAttempts / 250.0f) * 100);
             }
 			
 			ChangeVisualAnimation(null, null);
