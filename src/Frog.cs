@@ -2381,9 +2381,9 @@ public class Frog : MonoBehaviour
 			
 			AddWooHooFeedback(1.4f);
 			
-			int cnt_ach = 100;
+			int achievementTarget = 100;
 			Gamelogic.Me.saveData.GameCenter_JumpOnBall++;
-			PluginManager.Instance.ReportAchievement(eAchievement.FS_JUMP_ON_BEACHBALL, Mathf.Min(100, (float)Gamelogic.Me.saveData.GameCenter_JumpOnBall / (float)cnt_ach * 100));
+			PluginManager.Instance.ReportAchievement(eAchievement.FS_JUMP_ON_BEACHBALL, Mathf.Min(100, (float)Gamelogic.Me.saveData.GameCenter_JumpOnBall / achievementTarget * 100));
 			
 			break;
 		}
@@ -2551,9 +2551,9 @@ public class Frog : MonoBehaviour
 				EnableFxTrail(false);
 			}
 			
-			int cnt_ach = 100;
+			int achievementTarget = 100;
 			Gamelogic.Me.saveData.GameCenter_KillBirds++;
-			PluginManager.Instance.ReportAchievement(eAchievement.kill_birds, Mathf.Min(100, (float)Gamelogic.Me.saveData.GameCenter_KillBirds / (float)cnt_ach * 100));
+			PluginManager.Instance.ReportAchievement(eAchievement.kill_birds, Mathf.Min(100, (float)Gamelogic.Me.saveData.GameCenter_KillBirds / achievementTarget * 100));
 			
 			break;
 		}
