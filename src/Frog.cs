@@ -576,7 +576,7 @@ public class Frog : MonoBehaviour
 	/// <summary>
 	/// ThrowFroggy();
 	/// </summary>
-	public void ThrowFroggy(float f)
+	public void ThrowFroggy(float power)
 	{
 		if( Gamelogic.GameMode == null )
 		{
@@ -604,16 +604,16 @@ public class Frog : MonoBehaviour
             float xAdd = 1.0f + Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Level * 0.05f;
 		    float yAdd = 0.7f + Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Level * 0.02f;
 		
-			// Kick speed scales with tap strength f. Example: at level 0 with f = 1 and a value of
+			// Kick speed scales with the launch power. Example: at level 0 with power = 1 and a value of
 			// 1, the velocity is (1, 0.7) * 1500 = (1500, 1050).
-			velocity = new Vector3(xAdd, yAdd, 0) * (1000.0f + 500.0f * f) * Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Value;
+			velocity = new Vector3(xAdd, yAdd, 0) * (1000.0f + 500.0f * power) * Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Value;
 			
 		    xAdd = 0 + Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Level * 0.05f;
 		    yAdd = 0 + Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Level * 0.01f;
 		
 			// The extra kick velocity is 0 at level 0. It grows by 5%/1% per level on x/y, and the
 			// first collision removes it.
-			kickVelocity = new Vector3(xAdd, yAdd, 0) * (1000.0f + 500.0f * f) * Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Value;
+			kickVelocity = new Vector3(xAdd, yAdd, 0) * (1000.0f + 500.0f * power) * Gamelogic.Me.upgrades[Upgrade.Type.KickPower].Value;
 			
 			if( Gamelogic.Me.saveData.Mysterybox_ExtraThrowingPower > 0 )
 			{

@@ -205,15 +205,15 @@ public class LauchMachine : MonoBehaviour {
                 rot = 360 - nyil_object.transform.localRotation.eulerAngles.z;
             if (rot < -180)
                 rot = 360 + nyil_object.transform.localRotation.eulerAngles.z;
-            float actProgress = 1 - Mathf.Abs(rot) / 90;
+            float power = 1 - Mathf.Abs(rot) / 90;
 
             bool max = false;
             // Any power above 0.75, an arrow within 22.5 degrees of upright, counts as a perfect
             // hit and is raised to full power.
-            if (actProgress > 0.75f)
+            if (power > 0.75f)
             {
                 playPerfectAnim = true;
-                actProgress = 1;
+                power = 1;
                 nyil_object.transform.localRotation = Quaternion.Euler(0, 0, 0); 
                 
                 // play perfect sound
@@ -225,15 +225,15 @@ public class LauchMachine : MonoBehaviour {
 
             // Better power pulls the arm back further: at -90 start and full power it goes to
             // (-95) * 1.2 = -114 degrees.
-            pullbackRotation = (starterRotation - 5) * (1 + actProgress * 0.2f);
+            pullbackRotation = (starterRotation - 5) * (1 + power * 0.2f);
             // The forward swing ends between 110 and 160 degrees; the 50 extra degrees need both
             // full upgrade and full power.
-            pushRotation = 110 + 50 * upgradePercent * actProgress;
+            pushRotation = 110 + 50 * upgradePercent * power;
 
             SoundManager.Instance.Play(SoundManager.SoundClips.Froggy_launch, 1);
 
             yield return new WaitForSeconds(1f);                    
-            Gamelogic.Instance.Froggy.ThrowFroggy(actProgress);
+            Gamelogic.Instance.Froggy.ThrowFroggy(power);
 
             btn_start.gameObject.SetActive(false);
 
