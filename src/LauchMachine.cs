@@ -32,7 +32,7 @@ public class LauchMachine : MonoBehaviour {
 
     int rainbowTimerID;
 
-    int throwSt;
+    int throwStage;
     float tThrow;
     float velThrow;
     float angleThrow;
@@ -80,7 +80,7 @@ public class LauchMachine : MonoBehaviour {
         starterRotation = -Mathf.Lerp(0, 180f, upgradePercent);
         ps_launch_object.localRotation = Quaternion.Euler(new Vector3(0, 0, starterRotation));
 
-        throwSt = 0;
+        throwStage = 0;
         tThrow = 0;
         velThrow = 0;
         angleThrow = 0;
@@ -105,24 +105,24 @@ public class LauchMachine : MonoBehaviour {
             // Stage 0 eases the arm back from its start angle to the pullback angle with rising
             // speed, stage 1 holds it for 0.15 seconds, stage 2 swings it forward to the push
             // angle.
-            if (throwSt == 0)
+            if (throwStage == 0)
             {
                 velThrow += Time.deltaTime * 5;
                 tThrow += Time.deltaTime * velThrow;
                 angleThrow = Mathf.Lerp(starterRotation, pullbackRotation, tThrow);
                 if (tThrow > 1)
                 {
-                    throwSt = 1;
+                    throwStage = 1;
                     tThrow = 0;
                     velThrow = 0;
                 }
             }
-            else if (throwSt == 1)
+            else if (throwStage == 1)
             {
                 tThrow += Time.deltaTime;
                 if (tThrow > 0.15f)
                 {
-                    throwSt = 2;
+                    throwStage = 2;
                     tThrow = 0;
                     velThrow = 0;
                 }
