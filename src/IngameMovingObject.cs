@@ -189,7 +189,7 @@ public class IngameMovingObject : MonoBehaviour
 			Vector3 velocityVector = (newP - transform.position).normalized;
 			Vector3 left = Vector3.left;
 			// The factor converts radians to degrees.
-			transform.rotation = Quaternion.Euler(0f, 0f, Frog.SignedAngle(velocityVector, left)*57.29578f);
+			transform.rotation = Quaternion.Euler(0f, 0f, Frog.SignedAngle(velocityVector, left)*Mathf.Rad2Deg);
 		}
 
 		// We are not handling the collisions in real collision function so we are calculating it on our own with distance 
