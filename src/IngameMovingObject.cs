@@ -90,9 +90,9 @@ public class IngameMovingObject : MonoBehaviour
 			
 			colliderOffset = GetComponent<IngameObject>().colliderOffset;
 		}
-		IngameObject ingamefrogSrc = GetComponent<IngameObject>();
-		if(ingamefrogSrc != null) {
-			type = ingamefrogSrc.type;
+		IngameObject ingameObject = GetComponent<IngameObject>();
+		if(ingameObject != null) {
+			type = ingameObject.type;
 		}
 		else {
 			type = IngameObject.Type.MAX;
