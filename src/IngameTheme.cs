@@ -737,7 +737,7 @@ public class IngameTheme : GUIBar
 			}
 			
 			if (Gamelogic.GameMode.state != GameMode.State.Seagull) {
-				float tmpStarsDist = 0f;
+				float flyingObjectDist = 0f;
 				
 				// States other than Fly and Surf leave the spacing at 0, so a flying object is
 				// spawned as soon as the frog passes the last position.
@@ -745,21 +745,21 @@ public class IngameTheme : GUIBar
 					
 					if ( dist < 500 )
 					{
-						tmpStarsDist = 6000f;
+						flyingObjectDist = 6000f;
 					}
 					else if ( dist < 1200 )
 					{
-						tmpStarsDist = 5000f;
+						flyingObjectDist = 5000f;
 					}
 					else
 					{
-						tmpStarsDist = 3500f;
+						flyingObjectDist = 3500f;
 					}
 				} else if ( Gamelogic.GameMode.state == GameMode.State.Surf ) {
-					tmpStarsDist = 6000f;
+					flyingObjectDist = 6000f;
 				}
 				
-				if(froggyPos.x - lastFlyingIngameObjectPos.x > tmpStarsDist) {
+				if(froggyPos.x - lastFlyingIngameObjectPos.x > flyingObjectDist) {
 					lastFlyingIngameObjectPos = froggyPos + Vector3.right * UnityEngine.Random.Range(-1000, 1000);
 					var f = GetRandomNotVisibleObject(ObjectPool.Instance.FlyingIngameObjectList);
 					if ( f != null ) {
