@@ -808,29 +808,29 @@ public class IngameTheme : GUIBar
 			if(froggyPos.x - lastOnWaterIngameObjectPos > tmpSpaceBetweenOnWaterIngameObjects) {
 				// This is the chance in percent that a slot holds a helper rather than an enemy.
 				// It falls from 90 near the start to 40 beyond 3500.
-				var ingameObjectsOnTitleCount = 100;
+				var helperChance = 100;
 				if (dist < 300) {
-					ingameObjectsOnTitleCount = 90;
+					helperChance = 90;
 				} else if (dist < 1200) {
-					ingameObjectsOnTitleCount = 75;
+					helperChance = 75;
 				} else if (dist < 2300) {
-					ingameObjectsOnTitleCount = 65;
+					helperChance = 65;
 				} else if (dist < 3500) {
-					ingameObjectsOnTitleCount = 50;
+					helperChance = 50;
 				} else {
-					ingameObjectsOnTitleCount = 40;
+					helperChance = 40;
 				}
 				
 				if(Gamelogic.GameMode.state == GameMode.State.Surf) {
-					ingameObjectsOnTitleCount = 0;
+					helperChance = 0;
 					// The next slot is jittered by up to plus or minus 20% of the spacing
 					// (LAYER_SPEED_SPLASH is 0.2).
 					lastOnWaterIngameObjectPos = froggyPos.x + UnityEngine.Random.Range(-tmpSpaceBetweenOnWaterIngameObjects * LAYER_SPEED_SPLASH, tmpSpaceBetweenOnWaterIngameObjects * LAYER_SPEED_SPLASH);
 				} else if (Gamelogic.GameMode.state == GameMode.State.Seagull) {
-					ingameObjectsOnTitleCount = 100;
+					helperChance = 100;
 					lastOnWaterIngameObjectPos = froggyPos.x + UnityEngine.Random.Range(-1000, 1000);
 				} else if (Gamelogic.GameMode.bubbleFrenzyTime > 0) {
-					ingameObjectsOnTitleCount = 100;
+					helperChance = 100;
 					lastOnWaterIngameObjectPos = froggyPos.x + UnityEngine.Random.Range(-200, 200);
 				} else {
 					lastOnWaterIngameObjectPos = froggyPos.x + UnityEngine.Random.Range(-tmpSpaceBetweenOnWaterIngameObjects * LAYER_SPEED_SPLASH, tmpSpaceBetweenOnWaterIngameObjects * LAYER_SPEED_SPLASH);
@@ -854,7 +854,7 @@ public class IngameTheme : GUIBar
 						collectionPos = float.MaxValue;
 					}
 					
-				} else if(UnityEngine.Random.Range(0,100) < ingameObjectsOnTitleCount) {
+				} else if(UnityEngine.Random.Range(0,100) < helperChance) {
 					var rand = UnityEngine.Random.value;
 				
 					var chanceBubbles = 0f;
