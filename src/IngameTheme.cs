@@ -336,7 +336,7 @@ public class IngameTheme : GUIBar
 			// The resource name ends in the two-letter code, for example
 			// "water_splash_notification_EN". Unknown languages fall back to EN.
 			WaterSplashNotification = Instantiate(
-				Resources.Load("water_splash_notification_" + lan.ToString(), typeof(WaterSplash)) as WaterSplash) as WaterSplash;
+				Resources.Load("water_splash_notification_" + lan, typeof(WaterSplash)) as WaterSplash) as WaterSplash;
 			WaterSplashNotification.transform.parent = DynamicWater.transform;
 			
 		}
@@ -1072,7 +1072,7 @@ public class IngameTheme : GUIBar
 			foreach (var p in spawner.GetTriggerPoints()) {
 				// seagullTriggerIndex only grows, so each tutorial trigger from the pool list is
 				// used once, in order.
-				var trigger = ObjectPool.Instance.SeagullTutorialTriggerList[seagullTriggerIndex] as IngameMovingObject;
+				var trigger = ObjectPool.Instance.SeagullTutorialTriggerList[seagullTriggerIndex];
 				seagullTriggerIndex += 1;
 				if ( trigger != null ) {
 					trigger.Create(LAYER_SPEED_FLYINGINGAMEOBJECT, STATIC_SPEED_FLYINGINGAMEOBJECT, 0f);
