@@ -50,7 +50,7 @@ public class BoneSprite : MonoBehaviour {
 		
 					spriteComponent.SetSize ((int)size.x, (int)size.y);
 		
-					transform.transform.localScale = new Vector3 (sprite.flipped ? 1 : -1, 1,
+					transform.localScale = new Vector3 (sprite.flipped ? 1 : -1, 1,
 						sprite.flipped ? 1 : 1);
 		
 					// The pivot is measured from a corner, so half the sprite size is subtracted
