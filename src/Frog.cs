@@ -1491,7 +1491,7 @@ public class Frog : MonoBehaviour
 			// surf tutorial
 			if( Gamelogic.GameMode.state == GameMode.State.Surf && Gamelogic.Me.upgrades[Upgrade.Type.Vehicle].Level > 0 && Gamelogic.Me.saveData.LongestSurf == 0 )
 			{
-				float d = Gamelogic.GameMode.GetCurrentTheme().GetClosestWaterEnemyObjectDist(position.x);
+				float enemyDist = Gamelogic.GameMode.GetCurrentTheme().GetClosestWaterEnemyObjectDist(position.x);
 				
 				if( isSurfTutorialOn == false )
 				{
@@ -1500,7 +1500,7 @@ public class Frog : MonoBehaviour
 				
 				if( surfTutorialHelpCount == 0 )
 				{
-					if( d < 400 && (Time.time - lastSlowmoTimeReset) > 1.0f )
+					if( enemyDist < 400 && (Time.time - lastSlowmoTimeReset) > 1.0f )
 					{
 						StartSlowMotionEffect(0.0f, 30.0f);
 						Gamelogic.GameMode.hud.SetHandVisible(true);
@@ -1509,7 +1509,7 @@ public class Frog : MonoBehaviour
 				
 				if( surfTutorialHelpCount == 1 )
 				{
-					if( d < 500 && (Time.time - lastSlowmoTimeReset) > 1.0f )
+					if( enemyDist < 500 && (Time.time - lastSlowmoTimeReset) > 1.0f )
 					{
 						StartSlowMotionEffect(0.25f, 2);
 						Gamelogic.GameMode.hud.SetHandVisible(true);
@@ -1518,7 +1518,7 @@ public class Frog : MonoBehaviour
 				
 				if( surfTutorialHelpCount == 2 )
 				{
-					if( d < 700 && (Time.time - lastSlowmoTimeReset) > 1.0f )
+					if( enemyDist < 700 && (Time.time - lastSlowmoTimeReset) > 1.0f )
 					{
 						StartSlowMotionEffect(0.5f, 1);
 						Gamelogic.GameMode.hud.SetHandVisible(true);
@@ -1527,7 +1527,7 @@ public class Frog : MonoBehaviour
 				
 				if( surfTutorialHelpCount == 3 )
 				{
-					if( d < 950 && (Time.time - lastSlowmoTimeReset) > 1.0f )
+					if( enemyDist < 950 && (Time.time - lastSlowmoTimeReset) > 1.0f )
 					{
 						StartSlowMotionEffect(0.75f, 0.75f);
 						Gamelogic.GameMode.hud.SetHandVisible(true);
