@@ -3043,26 +3043,26 @@ public class Frog : MonoBehaviour
 	/// <summary>
 	/// Mute();
 	/// </summary>
-	public void Mute(bool b)
+	public void Mute(bool mute)
 	{
 		if( magnetSound != null )
 		{
-			magnetSound.mute = b;
+			magnetSound.mute = mute;
 		}
 		
 		if( jetpackSoundLoop != null )
 		{
-			jetpackSoundLoop.mute = b;
+			jetpackSoundLoop.mute = mute;
 		}
 		
 		if( surfSoundLoop != null )
 		{
-			surfSoundLoop.mute = b;
+			surfSoundLoop.mute = mute;
 		}
 		
 		if( ufoSoundLoop != null )
 		{
-			ufoSoundLoop.mute = b;
+			ufoSoundLoop.mute = mute;
 		}
 	}
 	
