@@ -25,11 +25,11 @@ public class Water : MonoBehaviour
         public float Height;
         public float Speed;
 
-        public WaterColumn(float h, float th, float s, int maxc, int c)
+        public WaterColumn(float height, float targetHeight, float speed, int columnCount, int index)
         {
-            Height = h;
-            TargetHeight = th;
-            Speed = s;
+            Height = height;
+            TargetHeight = targetHeight;
+            Speed = speed;
         }
         /// <summary>
         /// With tension 1, dampening 1, Height 200, target 220 and Speed 0, Speed becomes 20 and
