@@ -59,7 +59,7 @@ public class IngameMovingObject : MonoBehaviour
 
 	public float onHitAnimTime = 0f; // mennyit ugrott fel
 
-	public IngameObject.Type type = 0;
+	public IngameObject.Type type = IngameObject.Type.water;
 
 	private bool isSeagullMystery = false;
 
