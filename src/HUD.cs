@@ -1124,13 +1124,13 @@ public class HUD : MonoBehaviour {
 
         // Every five seconds the IAP button plays its animation, but only while it is in its
         // normal state.
-        if (iap_csillanas_time <= 0) {
+        if (iapAnimTimeLeft <= 0) {
             if (btn_iap.controlState == UIButton.CONTROL_STATE.NORMAL) {
                 btn_iap.PlayAnim(0);
             }
-            iap_csillanas_time = 5;
+            iapAnimTimeLeft = 5;
         }
-		iap_csillanas_time -= Time.deltaTime;
+		iapAnimTimeLeft -= Time.deltaTime;
         // Zero means no feedback is pending, so the hide only runs after a real ShowWooHooFeedback
         // call has set a future time.
         if (timeToHideWooHooFeedback > 0 && Time.time > timeToHideWooHooFeedback) {
@@ -1156,5 +1156,5 @@ public class HUD : MonoBehaviour {
         }
     }
 
-	float iap_csillanas_time = 0;
+	float iapAnimTimeLeft = 0;
 }

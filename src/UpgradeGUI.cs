@@ -53,7 +53,7 @@ public class UpgradeGUI : GUIPopUp {
 	/// Seconds until the IAP button's next attention animation; because it starts at zero, the
 	/// first Update plays it at once.
 	/// </summary>
-	float iap_csillanas_time;
+	float iapAnimTimeLeft;
 	
 	/// <summary>
 	/// Set once Continue has run; it makes the Continue button's handler ignore input until the
@@ -95,12 +95,12 @@ public class UpgradeGUI : GUIPopUp {
 		
 		// Every 5 seconds this replays animation 0 on the IAP button, but only while the button is
 		// in its normal state; the timer restarts either way.
-		if (iap_csillanas_time <= 0) {
+		if (iapAnimTimeLeft <= 0) {
 			if (btn_iap.controlState == UIButton.CONTROL_STATE.NORMAL)
 				btn_iap.PlayAnim(0);
-			iap_csillanas_time = 5.0f;
+			iapAnimTimeLeft = 5.0f;
 		}
-		iap_csillanas_time -= Time.deltaTime;
+		iapAnimTimeLeft -= Time.deltaTime;
 	}
 
 	void InitButtons() {
