@@ -420,18 +420,18 @@ public class HUD : MonoBehaviour {
         if (Gamelogic.Instance.Froggy != null) {
             // Labels are only rewritten when the integer distance or speed changes, or height
             // moves by more than 0.1, to avoid rebuilding text every frame.
-            if (d != (int)Gamelogic.Instance.Froggy.GetDistance()) {
-                d = (int)Gamelogic.Instance.Froggy.GetDistance();
-                lbl_distance.Text = "" + d;
+            if (shownDistance != (int)Gamelogic.Instance.Froggy.GetDistance()) {
+                shownDistance = (int)Gamelogic.Instance.Froggy.GetDistance();
+                lbl_distance.Text = "" + shownDistance;
             }
-            if (Mathf.Abs(h - Gamelogic.Instance.Froggy.GetHeight()) > 0.1f) {
-                h = Gamelogic.Instance.Froggy.GetHeight();
-                lbl_height.Text = "" + h.ToString("F1");
+            if (Mathf.Abs(shownHeight - Gamelogic.Instance.Froggy.GetHeight()) > 0.1f) {
+                shownHeight = Gamelogic.Instance.Froggy.GetHeight();
+                lbl_height.Text = "" + shownHeight.ToString("F1");
             }
 
-            if (s != (int)Gamelogic.Instance.Froggy.GetSpeed()) {
-                s = (int)Gamelogic.Instance.Froggy.GetSpeed();
-                lbl_speed.Text = "" + s;
+            if (shownSpeed != (int)Gamelogic.Instance.Froggy.GetSpeed()) {
+                shownSpeed = (int)Gamelogic.Instance.Froggy.GetSpeed();
+                lbl_speed.Text = "" + shownSpeed;
             }
         } else {
             lbl_distance.Text = "";
@@ -444,9 +444,9 @@ public class HUD : MonoBehaviour {
     /// These fields hold the last values written to the labels and are compared against each frame
     /// by SetLabels.
     /// </summary>
-    int d = 0;
-    int s = 0;
-    float h = 0.0f;
+    int shownDistance = 0;
+    int shownSpeed = 0;
+    float shownHeight = 0.0f;
     public void UpdateCoins() {
         lbl_coins.SetText("" + Gamelogic.Me.saveData.Cash);
         SetShopNotification();
