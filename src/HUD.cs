@@ -928,18 +928,18 @@ public class HUD : MonoBehaviour {
 	}
 
 	public void FoundCollectible(CollectionItem collectible, GameObject chest) {
-        // Started by name so HideCollectible can stop it with StopCoroutine by the same name; FC
-        // carries both arguments in one object.
-        StartCoroutine("AnimateCollectible", new FC { ci = collectible, go = chest });
+        // Started by name so HideCollectible can stop it with StopCoroutine by the same name;
+        // FoundCollectibleArgs carries both arguments in one object.
+        StartCoroutine("AnimateCollectible", new FoundCollectibleArgs { collectible = collectible, chest = chest });
     }
-    class FC {
-        public CollectionItem ci;
-        public GameObject go;
+    class FoundCollectibleArgs {
+        public CollectionItem collectible;
+        public GameObject chest;
     }
     GameObject collectibleChest;
-    private IEnumerator AnimateCollectible(FC param) {
-        var collectible = param.ci;
-        var chest = collectibleChest = param.go;
+    private IEnumerator AnimateCollectible(FoundCollectibleArgs param) {
+        var collectible = param.collectible;
+        var chest = collectibleChest = param.chest;
         
         spr_collection_item.SetActive(true);
         spr_collection_item.renderer.enabled = false;
