@@ -489,8 +489,8 @@ public class HUD : MonoBehaviour {
         missionInfoGUI.gameObject.SetActive(false);
     }
 	public void SetDayCountVisible() {
-		bool val =  missionInfoGUI != null && missionInfoGUI.isOpen;
-		lbl_daycount.gameObject.SetActive(!val);
+		bool missionPanelOpen =  missionInfoGUI != null && missionInfoGUI.isOpen;
+		lbl_daycount.gameObject.SetActive(!missionPanelOpen);
 	}
 
     public void ShowBestDistanceMarker(float froggyPosX, float markerPosX) {
