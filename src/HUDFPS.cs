@@ -13,7 +13,7 @@ public class HUDFPS : MonoBehaviour
 	private float allTimer;
 	#endregion
 	private bool needTimerUpdate = true;
-	private float saveR;
+	private float sinceSave;
     void Start()
     {
         InitTimers();
@@ -33,10 +33,10 @@ public class HUDFPS : MonoBehaviour
             frames = 0;
         }
 		TimerProcess();
-		saveR += Time.deltaTime;
-		if(saveR > 60) //save timer every 60 seconds
+		sinceSave += Time.deltaTime;
+		if(sinceSave > 60) //save timer every 60 seconds
 		{
-			saveR = 0;
+			sinceSave = 0;
 			SaveTimers();
 		}
     }
