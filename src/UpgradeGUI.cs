@@ -154,13 +154,13 @@ public class UpgradeGUI : GUIPopUp {
 					eUpgrEmb.transform.parent = this.transform;
 				}
 			}
-			// The scroll list is filled in SetUpgradeEmbs2 after the current frame ends, and that
+			// The scroll list is filled in AddUpgradeEmbsToList after the current frame ends, and that
 			// coroutine runs on Gamelogic.Instance, not on this popup.
-			Gamelogic.Instance.StartCoroutine(SetUpgradeEmbs2());
+			Gamelogic.Instance.StartCoroutine(AddUpgradeEmbsToList());
 		}
 	}
 
-	IEnumerator SetUpgradeEmbs2() {
+	IEnumerator AddUpgradeEmbsToList() {
 		yield return new WaitForEndOfFrame();
 		
 		if (listEmb == null) yield break;
