@@ -148,10 +148,10 @@ public class UpgradeGUI : GUIPopUp {
 				int count = p == maxPageCount ? Mathf.Min((p+1)*MAX_UPGRADECARD_COUNT, (AllUpgrade.Count % MAX_UPGRADECARD_COUNT) > 0 ? AllUpgrade.Count % MAX_UPGRADECARD_COUNT : MAX_UPGRADECARD_COUNT) : MAX_UPGRADECARD_COUNT;
 				if (count > 0) {
 					
-					UpgradeGUIEmb eUpgrEmb = GameObject.Instantiate(upgradeEmbPrefab) as UpgradeGUIEmb;
-					eUpgrEmb.Init(AllUpgrade.GetRange(index, count));
-					listEmb.Add(eUpgrEmb);
-					eUpgrEmb.transform.parent = this.transform;
+					UpgradeGUIEmb emb = GameObject.Instantiate(upgradeEmbPrefab) as UpgradeGUIEmb;
+					emb.Init(AllUpgrade.GetRange(index, count));
+					listEmb.Add(emb);
+					emb.transform.parent = this.transform;
 				}
 			}
 			// The scroll list is filled in AddUpgradeEmbsToList after the current frame ends, and that
