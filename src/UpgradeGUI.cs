@@ -303,7 +303,6 @@ public class UpgradeGUI : GUIPopUp {
 			case POINTER_INFO.INPUT_EVENT.RELEASE:
 				// Both tap and release open the IAP screen when the button allows release.
 				if (((UIButton)ptr.targetObj).IsReleaseEnabled) {
-					string link = "http://www.kongregate.com/games/zalderexgames/froggy-splash";
 					Gamelogic.Instance.StartCoroutine (GUIPopUpLayer.Instance.ShowIAP_Screen ());
 				}
 				break;
