@@ -92,10 +92,10 @@ public class UpgradeGUIInfo : MonoBehaviour {
 		lbl_upgr_name.SetText (tempCol+string.Empty+upgrade.Name.ToUpper());
 		
 		if (!IsMaxed) {
-			bool locked = Gamelogic.Me.CanUpgrade(upgrade.GetUpgradeType);
+			bool canUpgrade = Gamelogic.Me.CanUpgrade(upgrade.GetUpgradeType);
 			// The price uses the shared upgrade value colour when CanUpgrade returns true and dark
 			// grey otherwise; a maxed upgrade shows no price.
-			lbl_upgr_value.SetText ((!locked ? "[#333333]" : Smile.FONT_COLOR_UPGRADE_VALUE)+string.Empty+upgrade.Price+string.Empty);
+			lbl_upgr_value.SetText ((!canUpgrade ? "[#333333]" : Smile.FONT_COLOR_UPGRADE_VALUE)+string.Empty+upgrade.Price+string.Empty);
 		} else {
 			lbl_upgr_value.SetText (string.Empty);
 		}
