@@ -147,7 +147,7 @@ public class UpgradeGUIInfo : MonoBehaviour {
 	
 	private IEnumerator SetProgressBar(bool first) {
 		for (int i=0; i<upgrade.MaxLevel; i++) {
-			upgradeTags[i].Value = (int)(upgrade.Level > i ? 1 : 0);
+			upgradeTags[i].Value = upgrade.Level > i ? 1 : 0;
 			// After a purchase, only the newly reached tag at index Level-1 animates. On first
 			// show, each filled tag animates in turn, 0.05 s apart.
 			if (justUpgraded && i == upgrade.Level-1)
