@@ -134,7 +134,7 @@ public class UpgradeGUIInfo : MonoBehaviour {
 		
 		for (int i=0; i<upgrade.MaxLevel; i++) {
 			// Reached levels get white numbers and the rest dark blue.
-			tempCol = upgrade.Level > i ? "[#FFFFFF]" : "[#001288]";
+			tempCol = upgrade.Level > i ? Smile.FONT_COLOR_WHITE : "[#001288]";
 			upgradeTags[i].transform.localPosition = new Vector3(offset + i*2*dist, -10, -1);
 			upgradeTags[i].spriteText.SetText (tempCol+string.Empty+(i+1));
 		}
