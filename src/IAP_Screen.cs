@@ -195,7 +195,7 @@ public class IAP_Screen : GUIPopUp
         bool isInternetReachable = Application.internetReachability != NetworkReachability.NotReachable;
 
         // The colour tag is prepended as EZ GUI markup, so every price renders black.
-        string fontColor_pound = "[#000000]";
+        string fontColor_pound = Smile.FONT_COLOR_IAP_REALVALUE;
         foreach (IAPPackage iap in IAPPackage.iapPackages)
         {
             if (iap != null)
