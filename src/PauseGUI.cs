@@ -52,8 +52,8 @@ public class PauseGUI : GUIPopUp
 	/// </summary>
 	void positionThis ()
 	{
-		float tmp_sH = GfxSettings.Instance().GetScreenHeight()/2.0f;
-		ps_right_panel.transform.localPosition = new Vector3(0,-tmp_sH+(ps_right_panel.height/2.0f)-1,-20);
+		float halfHeight = GfxSettings.Instance().GetScreenHeight()/2.0f;
+		ps_right_panel.transform.localPosition = new Vector3(0,-halfHeight+(ps_right_panel.height/2.0f)-1,-20);
 	}
 	
 	void InitMissionInfo ()
@@ -61,11 +61,11 @@ public class PauseGUI : GUIPopUp
 		// Unity's overloaded null check returns early if this component has already been
 		// destroyed.
 		if (this == null) return;
-		float tmp_sW = GfxSettings.Instance().GetScreenWidth()/2.0f;
-		float tmp_sH = GfxSettings.Instance().GetScreenHeight()/2.0f;
+		float halfWidth = GfxSettings.Instance().GetScreenWidth()/2.0f;
+		float halfHeight = GfxSettings.Instance().GetScreenHeight()/2.0f;
 		missionInfoGUI = Instantiate(missionInfoGUIPrefab) as MissionInfoGUI;
 		missionInfoGUI.transform.parent = transform;
-		missionInfoGUI.transform.localPosition = new Vector3(80,tmp_sH-95.0f,-10);
+		missionInfoGUI.transform.localPosition = new Vector3(80,halfHeight-95.0f,-10);
 		missionInfoGUI.Init(true);
 		missionInfoGUI.SetDontHide(true);
 		missionInfoGUI.SetBgr2LocalPos(new Vector3(-27f, -94.6f, -1f));
