@@ -22,23 +22,23 @@ public class PageMarkers : MonoBehaviour {
 		
 		// Markers from an earlier Init are destroyed first, so calling Init again rebuilds the row
 		// instead of adding to it.
-		UIRadioBtn[] tmpRdbs = GetComponentsInChildren<UIRadioBtn>();
-		if (tmpRdbs != null){
-			for (int i=0; i < tmpRdbs.Length; i++){
-				Destroy( tmpRdbs[i].gameObject);
+		UIRadioBtn[] oldMarkers = GetComponentsInChildren<UIRadioBtn>();
+		if (oldMarkers != null){
+			for (int i=0; i < oldMarkers.Length; i++){
+				Destroy( oldMarkers[i].gameObject);
 			}
 		} 
 		rdb_pagemarkers = new List<UIRadioBtn>();
 		
 		
-		// Markers sit 30 units apart, centred on this object; for maxPageCount 2, tmpX is 30 and
-		// the three markers land at x = -30, 0 and 30.
-		float tmpX = (30*maxPageCount)/2.0f;
+		// Markers sit 30 units apart, centred on this object; for maxPageCount 2, halfRowWidth is 30
+		// and the three markers land at x = -30, 0 and 30.
+		float halfRowWidth = (30*maxPageCount)/2.0f;
 		if (maxPageCount>0){
 			for (int i=0; i <=maxPageCount; i++){
 				UIRadioBtn newRdb = Instantiate(pageMarkerPrefab) as UIRadioBtn;
 				newRdb.transform.parent = transform;
-				newRdb.transform.localPosition = new Vector3(-tmpX+i*30.0f,0,-1);
+				newRdb.transform.localPosition = new Vector3(-halfRowWidth+i*30.0f,0,-1);
 				// Data holds the page index; SetPage and the tap handler both read it back as an
 				// int.
 				newRdb.Data = i;
