@@ -99,10 +99,8 @@ public class GUIIconLayer : MonoBehaviour
 	
 	public Vector3 WorldToScreenPoint(Vector3 position)
 	{
-		Vector3 transformedPosition;
 		Camera mainCamera = Camera.main;
-		transformedPosition =  guiCamera.ScreenToWorldPoint(mainCamera.WorldToScreenPoint(position));
-		return transformedPosition;
+		return guiCamera.ScreenToWorldPoint(mainCamera.WorldToScreenPoint(position));
 	}
 	
 	public static implicit operator bool(GUIIconLayer gm)
