@@ -40,9 +40,7 @@ public class CollectionGUI : GUIPopUp
         
      void InitLablels()
     {
-        Color color = Smile.COLOR_GENERAL;
-
-        lbl_title.SetGUITextColor(color);
+        lbl_title.SetGUITextColor(Smile.COLOR_GENERAL);
         lbl_title.SetText(Localization.Localize("COLLECTION_collectibles"));
     }
     
