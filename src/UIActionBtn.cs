@@ -67,8 +67,7 @@ public class UIActionBtn : UIButton {
         go.transform.position = pos;
         // Returns the added component, not the GameObject; the name and position are set before
         // the component is attached.
-        var s = (UIActionBtn)go.AddComponent(typeof(UIActionBtn));
-        return s;
+        return (UIActionBtn)go.AddComponent(typeof(UIActionBtn));
     }
     
     /// <summary>
@@ -86,7 +85,6 @@ public class UIActionBtn : UIButton {
         // Same as the two-argument helper, but it also sets the rotation before the component is
         // added.
         go.transform.rotation = rotation;
-        var s = (UIActionBtn)go.AddComponent(typeof(UIActionBtn));
-        return s;
+        return (UIActionBtn)go.AddComponent(typeof(UIActionBtn));
     }    // End constructor helpers -----------------------------------------------------
 }

@@ -81,14 +81,12 @@ public class UIBtnWWW : UIButton {
     public static UIBtnWWW Create(string name, Vector3 pos) {
         GameObject go = new GameObject(name);
         go.transform.position = pos;
-        var s = (UIBtnWWW)go.AddComponent(typeof(UIBtnWWW));
-        return s;
+        return (UIBtnWWW)go.AddComponent(typeof(UIBtnWWW));
     }
     public static UIBtnWWW Create(string name, Vector3 pos, Quaternion rotation) {
         GameObject go = new GameObject(name);
         go.transform.position = pos;
         go.transform.rotation = rotation;
-        var s = (UIBtnWWW)go.AddComponent(typeof(UIBtnWWW));
-        return s;
+        return (UIBtnWWW)go.AddComponent(typeof(UIBtnWWW));
     }    // End constructor helpers -----------------------------------------------------
 }
