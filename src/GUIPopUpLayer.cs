@@ -203,18 +203,18 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return 0;
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(upgradePanel, GUILayerPopUps.popup_upgradeGUI))
 		{
 			// The stack size right after the push is recorded. The loop below keeps this coroutine
 			// alive until the stack shrinks below that size, which means this popup, or one
-			// beneath it, was closed. If the show failed, activePopup stays 0 and the coroutine
+			// beneath it, was closed. If the show failed, countWhenShown stays 0 and the coroutine
 			// returns at once.
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			upgradePanel = activePopups[activePopups.Count-1].GetComponent<UpgradeGUI>();
 			upgradePanel.Init(continueType);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return 0;
 		}
@@ -250,15 +250,15 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(optionsPanel, GUILayerPopUps.popup_optionsGUI))
 		{
 			SoundManager.Instance.Play(SoundManager.SoundClips.settings_gui, 1);
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			optionsPanel = activePopups[activePopups.Count-1].GetComponent<OptionsGUI>();
 			optionsPanel.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -279,14 +279,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(collectionPanel, GUILayerPopUps.popup_CollectionGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			collectionPanel = activePopups[activePopups.Count-1].GetComponent<CollectionGUI>();
 			collectionPanel.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -299,14 +299,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(pausePanel, GUILayerPopUps.popup_pauseGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			pausePanel = activePopups[activePopups.Count-1].GetComponent<PauseGUI>();
 			pausePanel.Init(lastTimeScale);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -319,14 +319,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(iapPanel, GUILayerPopUps.popup_iapGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			iapPanel = activePopups[activePopups.Count-1].GetComponent<IAP_Screen>();
 			iapPanel.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -342,17 +342,17 @@ public class GUIPopUpLayer : MonoBehaviour
 	
 	public IEnumerator ShowIAP_ScreenLoading()
 	{
-		int activePopup = 0;
+		int countWhenShown = 0;
 		// Unlike the other Show methods, this one does not wait for running animations before
 		// pushing.
 		if (ShowPopUp(iapScreenLoadingPanel, GUILayerPopUps.popup_iapScreenLoadingGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			iapScreenLoadingPanel = activePopups[activePopups.Count-1].GetComponent<IAP_ScreenLoading>();
 			iapScreenLoadingPanel.Init();
 		}
 		
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -365,16 +365,16 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(endgamePanel, GUILayerPopUps.popup_endgameGUI))
 		{
 			SoundManager.Instance.Play(SoundManager.SoundClips.settings_gui, 1);
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			endgamePanel = activePopups[activePopups.Count-1].GetComponent<EndGameGUI>();
 			// The loading work of Init finishes before the wait for the popup to close begins.
 			yield return Gamelogic.Instance.StartCoroutine(endgamePanel.Init(result));
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -407,10 +407,10 @@ public class GUIPopUpLayer : MonoBehaviour
 	
 	public IEnumerator ShowIngameLoading()
 	{
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(ingameLoadingPanel, GUILayerPopUps.popup_ingameLoadingGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			ingameLoadingPanel = activePopups[activePopups.Count-1].GetComponent<IngameLoading>();
 			ingameLoadingPanel.Init();
 		}
@@ -425,15 +425,15 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(mysteryboxPanel, GUILayerPopUps.popup_mysteryboxGUI))
 		{
 			SoundManager.Instance.Play(SoundManager.SoundClips.mystery_box_gui, 1);
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			mysteryboxPanel = activePopups[activePopups.Count-1].GetComponent<MysteryBoxGUI>();
 			mysteryboxPanel.Init(mBox);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -446,15 +446,15 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(missionLevelUpPanel, GUILayerPopUps.popup_missionLevelUpGUI))
 		{
 			SoundManager.Instance.Play(SoundManager.SoundClips.level_up_gui, 1);
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			missionLevelUpPanel = activePopups[activePopups.Count-1].GetComponent<MissionLevelUpGUI>();
 			missionLevelUpPanel.Init(lastRank);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -468,14 +468,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(lavaResistHelpGUI, GUILayerPopUps.popup_lavaResistGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			lavaResistHelpGUI = activePopups[activePopups.Count-1].GetComponent<BuyLavaUpgradeHelp>();
 			lavaResistHelpGUI.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -488,14 +488,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(tutorialPanel, GUILayerPopUps.popup_tutorialGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			tutorialPanel = activePopups[activePopups.Count-1].GetComponent<TutorialGUI>();
 			yield return Gamelogic.Instance.StartCoroutine(tutorialPanel.Init(tutorial));
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -508,14 +508,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(resetPopup, GUILayerPopUps.popup_resetPopupGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			resetPopup = activePopups[activePopups.Count-1].GetComponent<ResetPopupGUI>();
 			resetPopup.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -532,14 +532,14 @@ public class GUIPopUpLayer : MonoBehaviour
 				yield return new WaitForSeconds(.5f);
 			}
 			
-			int activePopup = 0;
+			int countWhenShown = 0;
 			if (ShowPopUp(exitPopup, GUILayerPopUps.popup_ExitGUI))
 			{
-				activePopup = activePopups.Count;
+				countWhenShown = activePopups.Count;
 				exitPopup = activePopups[activePopups.Count-1].GetComponent<ExitGUI>();
 				exitPopup.Init();
 			}
-			while (activePopup != 0 && activePopup <= activePopups.Count)
+			while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 			{
 				yield return new WaitForSeconds(.5f);
 			}
@@ -553,14 +553,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(dayCounterPopup, GUILayerPopUps.popup_dayCounterPopupGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			dayCounterPopup = activePopups[activePopups.Count-1].GetComponent<DayCounterGUI>();
 			dayCounterPopup.Init(day);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -573,14 +573,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(popupOK, GUILayerPopUps.popup_popupOK))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			popupOK = activePopups[activePopups.Count-1].GetComponent<PopupOK>();
 			popupOK.Init(desc);
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -593,14 +593,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(vehicleStartPanel, GUILayerPopUps.popup_vehicleStartGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			vehicleStartPanel = activePopups[activePopups.Count-1].GetComponent<VehicleStartGUI>();
 			yield return Gamelogic.Instance.StartCoroutine(vehicleStartPanel.Init(type, timeToDestroy));
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -613,14 +613,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(gameCreditsGUI, GUILayerPopUps.popup_gameCreditsGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			gameCreditsGUI = activePopups[activePopups.Count-1].GetComponent<GameCreditsGUI>();
 			gameCreditsGUI.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
@@ -633,14 +633,14 @@ public class GUIPopUpLayer : MonoBehaviour
 			yield return new WaitForSeconds(.5f);
 		}
 		
-		int activePopup = 0;
+		int countWhenShown = 0;
 		if (ShowPopUp(aboutGUI, GUILayerPopUps.popup_aboutGUI))
 		{
-			activePopup = activePopups.Count;
+			countWhenShown = activePopups.Count;
 			aboutGUI = activePopups[activePopups.Count-1].GetComponent<AboutGUI>();
 			aboutGUI.Init();
 		}
-		while (activePopup != 0 && activePopup <= activePopups.Count)
+		while (countWhenShown != 0 && countWhenShown <= activePopups.Count)
 		{
 			yield return new WaitForSeconds(.5f);
 		}
