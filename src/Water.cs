@@ -187,29 +187,31 @@ public class Water : MonoBehaviour
             // rest height.
             float height_fraction = Mathf.Min(columns[i].Height / Height, 1f);
 
+            // The quad between columns i-1 and i sits in slot i-1, where its vertices were written.
+            int quad = i - 1;
             if (isFirstDraw)
             {
-                tri[(i-1)*6] = (i-1) * 4;
-                tri[(i-1)*6 + 1] = (i-1) * 4 + 1;
-                tri[(i-1)*6 + 2] = (i-1) * 4 + 2;
-                tri[(i-1)*6 + 3] = (i-1) * 4;
-                tri[(i-1)*6 + 4] = (i-1) * 4 + 2;
-                tri[(i-1)*6 + 5] = (i-1) * 4 + 3;
+                tri[quad*6] = quad * 4;
+                tri[quad*6 + 1] = quad * 4 + 1;
+                tri[quad*6 + 2] = quad * 4 + 2;
+                tri[quad*6 + 3] = quad * 4;
+                tri[quad*6 + 4] = quad * 4 + 2;
+                tri[quad*6 + 5] = quad * 4 + 3;
 
-                normals[(i-1) * 4] = normals[(i-1) * 4 + 1] = normals[(i-1) * 4 + 2] = normals[(i-1) * 4 + 3] = Vector3.back;
+                normals[quad * 4] = normals[quad * 4 + 1] = normals[quad * 4 + 2] = normals[quad * 4 + 3] = Vector3.back;
 
-                uv[(i-1) * 4] = new Vector2(uv_x1+uv_offset, height_fraction);
-                uv[(i-1) * 4 + 1] = new Vector2(uv_x2+uv_offset, height_fraction);
-                uv[(i-1) * 4 + 2] = new Vector2(uv_x2+uv_offset, 0);
-                uv[(i-1) * 4 + 3] = new Vector2(uv_x1+uv_offset, 0);
+                uv[quad * 4] = new Vector2(uv_x1+uv_offset, height_fraction);
+                uv[quad * 4 + 1] = new Vector2(uv_x2+uv_offset, height_fraction);
+                uv[quad * 4 + 2] = new Vector2(uv_x2+uv_offset, 0);
+                uv[quad * 4 + 3] = new Vector2(uv_x1+uv_offset, 0);
             }
             else
             {
                 // Later frames rewrite only x; the v values from the first draw stay.
-                uv[(i-1) * 4].x = uv_x1+uv_offset;
-                uv[(i-1) * 4 + 1].x = uv_x2+uv_offset;
-                uv[(i-1) * 4 + 2].x = uv_x2+uv_offset;
-                uv[(i-1) * 4 + 3].x = uv_x1+uv_offset;
+                uv[quad * 4].x = uv_x1+uv_offset;
+                uv[quad * 4 + 1].x = uv_x2+uv_offset;
+                uv[quad * 4 + 2].x = uv_x2+uv_offset;
+                uv[quad * 4 + 3].x = uv_x1+uv_offset;
             }
 
         }
